@@ -1,0 +1,84 @@
+using UnityEngine;
+
+public class Hole5 : MonoBehaviour {
+	float gameTime;
+	bool isStart;
+	string objectName;
+	public ParticleSystem ps;
+	public Camera mCamera;
+
+	void Update () {
+		if (Time.time - gameTime > 1f && isStart) {
+			Destroy(GameObject.Find(objectName));
+			isStart = false;
+		}
+	}
+
+	void OnTriggerEnter (Collider col) {
+		// Hole 5 base score is 30. Its near effect sits 8 below the camera and is tilted -40
+		// degrees.
+		if(VariableBank.Current.BonusHole == 5)
+		{
+			VariableBank.Current.CurrentBonus++;
+			if(VariableBank.Current.IsVibration)
+			{
+				Handheld.Vibrate ();
+			}
+			if(VariableBank.Current.IsParticle) {
+				Vector3 holePositionArray = Config.HolePositionArrays[VariableBank.Current.BonusHole - 1];
+				ps.startSpeed = 32f;
+				if (VariableBank.Current.RemainBallCount == 0) {
+					ps.transform.position = Config.particleSystemNearPosition;
+					ps.transform.rotation = Config.particleSystemNearRotation;
+					float x1 = mCamera.transform.position.x - holePositionArray.x;
+					float z1 = mCamera.transform.position.z - holePositionArray.z;
+					float z2 = ps.transform.position.z - holePositionArray.z;
+					// Example: x1 = -3, z1 = -15 and z2 = -5 give x2 = -1, so the effect is placed
+					// at x = 1.
+					float x2 = x1 * z2 / z1;
+					//position fix
+					ps.transform.position = new Vector3(-x2, mCamera.transform.position.y - 8f, ps.transform.position.z);
+					//rotation fix
+					ps.transform.rotation = Quaternion.Euler(new Vector3(-40f, ps.transform.rotation.y, ps.transform.rotation.z));
+				}
+				else {
+					ps.transform.position = Config.particleSystemSourcePosition;
+					ps.transform.rotation = Config.particleSystemSourceRotation;
+					float x1 = mCamera.transform.position.x - holePositionArray.x;
+					float z1 = mCamera.transform.position.z - holePositionArray.z;
+					float z2 = ps.transform.position.z - holePositionArray.z;
+					float x2 = x1 * z2 / z1;
+					//position fix
+					ps.transform.position = new Vector3(holePositionArray.x + x2, mCamera.transform.position.y - 12f, ps.transform.position.z);
+				}
+				ps.playbackSpeed = 1.5f;
+				ps.Play ();
+			}
+		}
+		GameObject.Find ("Audio").SendMessage ("PlayAudio", AudioManager.audio_hole5);
+		//score
+		VariableBank.Current.Score += 30 * VariableBank.Current.CurrentBonus;
+		//bonus hole
+		if (VariableBank.Current.GoalBallCount < 8)
+						VariableBank.Current.BonusHole = Random.Range (1, 6);
+		else
+						VariableBank.Current.BonusHole = 0;
+		GameObject lightObj = GameObject.FindGameObjectWithTag("Light");
+		//change bonus hole
+		if (VariableBank.Current.BonusHole > 0) {
+						lightObj.renderer.enabled = true;
+						lightObj.transform.position = Config.HolePositionArrays [VariableBank.Current.BonusHole - 1];
+						lightObj.transform.localScale = Config.HoleArrays [VariableBank.Current.BonusHole - 1];
+				}
+		else
+						lightObj.renderer.enabled = false;
+		//current score
+		VariableBank.Current.GoalBallCount++;
+		// Breaks the consecutive 100-point streak.
+		VariableBank.Current.Score100ContinueGoalCount = 0;//score 100 0
+		//remove ball
+		gameTime = Time.time;
+		isStart = true;
+		objectName = col.name;
+	}
+}
