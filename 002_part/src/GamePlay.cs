@@ -754,10 +754,10 @@ public class GamePlay : MonoBehaviour
         // 170 gives 3 tickets and a score of 49 gives none.
         ticketTotalCount = VariableBank.Current.Score / 50;
 
-        // The bound is ticketTotalCount + 1 because curTicketIndex starts at 1 and is incremented
-        // after each spawn, so tickets 1..ticketTotalCount are created; with a total of 0, nothing
-        // is spawned and the next call goes straight to TicketRecord.
-        if (curTicketIndex <= (ticketTotalCount + 1))
+        // curTicketIndex starts at 1 and is incremented after each spawn, so tickets
+        // 1..ticketTotalCount are created; with a total of 0, nothing is spawned and the next call
+        // goes straight to TicketRecord.
+        if (curTicketIndex <= ticketTotalCount)
         {
 
             // While frequency is positive, each call only slides every spawned ticket down by

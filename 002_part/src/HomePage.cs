@@ -66,7 +66,7 @@ public class HomePage : MonoBehaviour
 
     void Update()
     {
-        if (Config.ScreenMode == Config.SCREEN_HOME)
+        if (Config.ScreenMode == Config.HomePageMode)
         {
             // Eases the camera toward the home pose each frame and stops within 0.1 units. The
             // rotation lerp stops at the same time, so the final angle may not match exactly.
@@ -183,7 +183,7 @@ public class HomePage : MonoBehaviour
     {        
         // If an in-app billing failure happened from the home screen, the menu is drawn as a
         // static backdrop behind the offline screen, with no buttons or animation.
-        if(Config.ScreenMode == Config.IAB_FAIL_OFFLINE && Config.PreviousMode == Config.SCREEN_HOME)
+        if(Config.ScreenMode == Config.OfflineGiftMode && Config.PreviousMode == Config.HomePageMode)
         {
             GUI.DrawTexture(backgroundRect, background);
             GUI.DrawTexture(titleRect, titleTexture);
@@ -195,7 +195,7 @@ public class HomePage : MonoBehaviour
             GUI.DrawTexture(melrarelRect, melrarelTexture);
         }
 
-        if (Config.ScreenMode == Config.SCREEN_HOME)
+        if (Config.ScreenMode == Config.HomePageMode)
         {
             // Runs on every OnGUI call, including layout and repaint events, so steps are
             // throttled by time rather than by call count.
@@ -224,7 +224,7 @@ public class HomePage : MonoBehaviour
                 jo.Call("supportIAB");
                 // PreviousMode is reset to 0 so the offline backdrop above is not drawn over the
                 // item-select screen.
-                Config.ScreenMode = Config.IAB_SELECT_ITEM;
+                Config.ScreenMode = Config.MenuMode;
                 Config.PreviousMode = 0;
             }
             if (GUI.Button(buyTokensBtnRect, string.Empty, buyTokenStyle))
@@ -241,8 +241,8 @@ public class HomePage : MonoBehaviour
                 GameObject.Find("Audio").SendMessage("PlayAudio", AudioManager.audio_btn);
                 // PreviousMode is set before switching screens so the exchange screen can tell it
                 // came from home.
-                Config.PreviousMode = Config.SCREEN_HOME;
-                Config.ScreenMode = Config.SCREEN_EXCHANGE;
+                Config.PreviousMode = Config.HomePageMode;
+                Config.ScreenMode = Config.ExChangeMode;
             }
             if (GUI.Button(rateUsRect, string.Empty, rateUsStyle))
             {
@@ -250,7 +250,7 @@ public class HomePage : MonoBehaviour
                 GameObject.Find("Audio").SendMessage("PlayAudio", AudioManager.audio_btn);
                 // Switching to SCREEN_RATE_US on the next OnGUI starts the slide-out animation
                 // while the rate dialog opens.
-                Config.ScreenMode = Config.SCREEN_RATE_US;
+                Config.ScreenMode = Config.RateMode;
                 GameObject.Find("Rate").SendMessage("IsRateFirst");
             }
             if (GUI.Button(melrarelRect, string.Empty, melrarelStyle))
@@ -262,7 +262,7 @@ public class HomePage : MonoBehaviour
 
             GUI.Label(versionNameRect, "V" + Config.versionName, textStyle);
         }
-        else if (Config.ScreenMode == Config.IAB_DISPLAY_GIFT)
+        else if (Config.ScreenMode == Config.QuitMode)
         {
             GUI.DrawTexture(backgroundRect, background);
             GUI.DrawTexture(titleRect, titleTexture);
@@ -274,7 +274,7 @@ public class HomePage : MonoBehaviour
             GUI.DrawTexture(melrarelRect, melrarelTexture);
         }
 
-        else if (Config.ScreenMode == Config.SCREEN_RATE_US)
+        else if (Config.ScreenMode == Config.RateMode)
         {
             // Buttons are drawn as plain textures while sliding out, so they cannot be clicked
             // mid-animation.

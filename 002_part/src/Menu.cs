@@ -76,7 +76,7 @@ public class Menu : MonoBehaviour
 	void Update () {
         // The camera eases toward the menu pose only in menu mode and stops once within 0.1 units,
         // so it does not keep lerping forever by ever-smaller steps.
-        if (Config.ScreenMode == Mode.Menu
+        if (Config.ScreenMode == Config.MenuMode
             && Vector3.Distance(menuCamera.transform.position, Config.menuPositionCamera) > 0.1f)
         {
             // Lerp with 2.5 * deltaTime closes a fixed share of the remaining distance each frame;
@@ -91,7 +91,7 @@ public class Menu : MonoBehaviour
     void OnGUI()
     {
         // Token shop shown when the player tries to play with fewer than 2 tokens.
-        if(Config.ScreenMode ==Mode.TokenMall)
+        if(Config.ScreenMode ==Config.BrokeMode)
         {
             GUI.DrawTexture(backgourdRect,backgourdTexture);
             GUI.DrawTexture(brokeRect,brokeTexture);
@@ -106,7 +106,7 @@ public class Menu : MonoBehaviour
             }
             if (GUI.Button(btn_ticketsexchangeRect, string.Empty, btn_ticketsexchangeStyle))
             {
-                Config.ScreenMode = Mode.RedeemMall;
+                Config.ScreenMode = Config.ExChangeMode;
                 GameObject.Find("Audio").SendMessage("PlayAudio", AudioManager.audio_btn);
             }
             // Remaining online-reward time, shown as a raw number in the label.
@@ -115,7 +115,7 @@ public class Menu : MonoBehaviour
             // itself on the next GUI pass.
             if (VariableBank.Current.TotalTokens >= 2)
             {
-                Config.ScreenMode = Mode.Menu;
+                Config.ScreenMode = Config.MenuMode;
             }
             // 进到官网按钮
             if (GUI.Button(btn_melrarelRect, string.Empty, btn_melrarelStyle))
@@ -128,7 +128,7 @@ public class Menu : MonoBehaviour
 
         // Every call here also steps the slide-back animation, so the buttons return to place
         // whenever the menu is visible.
-        if (Config.ScreenMode == Mode.Menu) {
+        if (Config.ScreenMode == Config.MenuMode) {
             OffsetBackAnimation();
             if (GUI.Button(playRect, string.Empty, playStyle))
             {
@@ -136,12 +136,12 @@ public class Menu : MonoBehaviour
                 // PreviousMode is set so back from the redeem screen returns to the shop.
                 if (VariableBank.Current.TotalTokens < 2)
                 {
-                    Config.ScreenMode = Mode.TokenMall;
-                    Config.PreviousMode = Mode.TokenMall;
+                    Config.ScreenMode = Config.BrokeMode;
+                    Config.PreviousMode = Config.BrokeMode;
                 }
                 else
                 {
-                    Config.ScreenMode = Mode.In_Game;
+                    Config.ScreenMode = Config.GamePlayMode;
                     // GamePlay must reset its state before the first in-game frame, so the mode
                     // switch and this message happen in the same click.
                     GameObject.Find("GamePlay").SendMessage("InitParamGamePlay");
@@ -159,13 +159,13 @@ public class Menu : MonoBehaviour
             if (GUI.Button(exchangeRect, string.Empty, exchangeStyle))
             {                
                 GameObject.Find("Audio").SendMessage("PlayAudio", AudioManager.audio_btn);
-                Config.PreviousMode = Mode.Menu;
-                Config.ScreenMode = Mode.RedeemMall;
+                Config.PreviousMode = Config.MenuMode;
+                Config.ScreenMode = Config.ExChangeMode;
             }
             if (GUI.Button(settingRect, string.Empty, settingStyle))
             {
                 GameObject.Find("Audio").SendMessage("PlayAudio", AudioManager.audio_btn);
-                Config.ScreenMode = Mode.Settting;
+                Config.ScreenMode = Config.SettingMode;
             }
             if (GUI.Button(highScoreRect, string.Empty, highScoreStyle))
             {
@@ -208,7 +208,7 @@ public class Menu : MonoBehaviour
         
         // When settings was opened from the menu (not from gameplay), the menu buttons keep being
         // drawn while they slide out; their clicks are ignored here.
-        if (Config.ScreenMode == Mode.Settting && !Config.isGamePlayToSetting)
+        if (Config.ScreenMode == Config.SettingMode && !Config.isGamePlayToSetting)
         {
             OffsetLeaveAnimation();
             GUI.Button(playRect, string.Empty, playStyle);

@@ -30,7 +30,7 @@ public class Offline : MonoBehaviour {
 
     void OnGUI()
     {
-        if (Config.ScreenMode == Mode.Offline)
+        if (Config.ScreenMode == Config.OfflineGiftMode)
         {            
             GUI.DrawTexture(bgGiftRect, bgGiftTexture);
             
@@ -39,34 +39,34 @@ public class Offline : MonoBehaviour {
                 GameObject.Find("Audio").SendMessage("PlayAudio", AudioManager.audio_btn);
                 // Returning to the home page also tells the Android activity to move its overlay
                 // to the bottom position.
-                if (Config.PreviousMode == Mode.HomePage)
+                if (Config.PreviousMode == Config.HomePageMode)
                 {
-                    Config.ScreenMode = Mode.HomePage;
+                    Config.ScreenMode = Config.HomePageMode;
                     AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
                     AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
                     jo.Call("changePositionBottom");
                 }
-                else if (Config.PreviousMode == Mode.Menu)
+                else if (Config.PreviousMode == Config.MenuMode)
                 {
-                    Config.ScreenMode = Mode.Menu;
+                    Config.ScreenMode = Config.MenuMode;
                 }
-                else if (Config.PreviousMode == Mode.In_Game)
+                else if (Config.PreviousMode == Config.GamePlayMode)
                 {
-                    Config.ScreenMode = Mode.In_Game;
+                    Config.ScreenMode = Config.GamePlayMode;
                 }
-                else if (Config.PreviousMode == Mode.WapScene)
+                else if (Config.PreviousMode == Config.GameOverMode)
                 {
-                    Config.ScreenMode = Mode.WapScene;
+                    Config.ScreenMode = Config.GameOverMode;
                 }
                 else 
                 {
-                    Config.ScreenMode = Mode.HomePage;
+                    Config.ScreenMode = Config.HomePageMode;
                     AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
                     AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
                     jo.Call("changePositionBottom");
                 }
                 // PreviousMode is cleared so a later popup does not reuse a stale origin.
-                Config.PreviousMode = Mode.None;
+                Config.PreviousMode = 0;
             }
             GUI.Label(offlineTextRect, VariableBank.Current.OffLineGiftCount.ToString(), offlineTextStyle);
         }

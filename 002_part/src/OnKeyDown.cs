@@ -13,25 +13,25 @@ public class OnKeyDown : MonoBehaviour
         {
             switch (Config.ScreenMode)
             {
-                case Mode.In_Game:
-                    Config.ScreenMode = Mode.Settting;
+                case Config.GamePlayMode:
+                    Config.ScreenMode = Config.SettingMode;
                     // isGamePlayToSetting records that settings came from gameplay, so back
                     // returns there and the menu does not draw its sliding buttons.
                     Config.isGamePlayToSetting = true;
                     break;
-                case Mode.Settting:
+                case Config.SettingMode:
                     if (Config.isGamePlayToSetting)
                     {
-                        Config.ScreenMode = Mode.In_Game;
+                        Config.ScreenMode = Config.GamePlayMode;
 
                     }
                     else
                     {
-                        Config.ScreenMode = Mode.Menu;
+                        Config.ScreenMode = Config.MenuMode;
                     }
                     break;
-                case Mode.Menu:                    
-                    Config.ScreenMode = Mode.HomePage;
+                case Config.MenuMode:                    
+                    Config.ScreenMode = Config.HomePageMode;
                     // HomePage needs its rects rebuilt when re-entered from the menu.
                     GameObject.Find("HomePage").SendMessage("InitRect");
                     QuitPage.isRecommand = true;
@@ -39,79 +39,79 @@ public class OnKeyDown : MonoBehaviour
                     AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
                     jo.Call("changePositionBottom");
                     break;
-                case Mode.RedeemMall:
+                case Config.ExChangeMode:
                     // Back from the redeem screen follows where it was opened from: home-related
                     // origins go home, the token shop returns to the shop, and anything else to
                     // the menu.
-                    if (Config.PreviousMode == Mode.HomePage || Config.PreviousMode == Mode.RedeemMall || Config.PreviousMode == Mode.Drawing)
+                    if (Config.PreviousMode == Config.HomePageMode || Config.PreviousMode == Config.ExChangeMode || Config.PreviousMode == Config.ExChangeTipMode)
                     {
-                        Config.ScreenMode = Mode.HomePage;
+                        Config.ScreenMode = Config.HomePageMode;
                     }
-                    else if (Config.PreviousMode == Mode.TokenMall)
+                    else if (Config.PreviousMode == Config.BrokeMode)
                     {
-                        Config.ScreenMode = Mode.TokenMall;
+                        Config.ScreenMode = Config.BrokeMode;
                     }
                     else
                     {
-                        Config.ScreenMode = Mode.Menu;
+                        Config.ScreenMode = Config.MenuMode;
                     }
                     break;
-                case Mode.Drawing:
-                    Config.ScreenMode = Mode.RedeemMall;
+                case Config.ExChangeTipMode:
+                    Config.ScreenMode = Config.ExChangeMode;
                     // ExChange is told the back key closed the drawing screen.
                     GameObject.Find("ExChange").SendMessage("IsKeyDownTip");
                     break;
-                case Mode.HomePage:
-                    Config.ScreenMode = Mode.QuitPage;
+                case Config.HomePageMode:
+                    Config.ScreenMode = Config.QuitMode;
                     break;
-                case Mode.QuitPage:
-                    Config.ScreenMode = Mode.HomePage;
+                case Config.QuitMode:
+                    Config.ScreenMode = Config.HomePageMode;
                     break;
-                case Mode.TokenMall:
-                    Config.ScreenMode = Mode.Menu;
+                case Config.BrokeMode:
+                    Config.ScreenMode = Config.MenuMode;
                     // Leaving the shop clears PreviousMode so back from a later redeem screen goes
                     // to the menu.
-                    Config.PreviousMode = Mode.None;
+                    Config.PreviousMode = 0;
                     break;
-                case Mode.Recharge: 
-                    Config.ScreenMode = Mode.HomePage;                    
+                case Config.RateMode: 
+                    Config.ScreenMode = Config.HomePageMode;                    
                     break;
-                case Mode.WapScene: 
-                    Config.ScreenMode = Mode.Menu;
+                case Config.GameOverMode: 
+                    Config.ScreenMode = Config.MenuMode;
                     // Tickets are recorded before being destroyed; reversing the two messages
                     // would lose them.
                     GameObject.Find("GamePlay").SendMessage("TicketRecord");
                     GameObject.Find("GamePlay").SendMessage("DestroyTickets");
                     break;
-                case Mode.Offline:
-                    if(Config.PreviousMode == Mode.HomePage)
+                case Config.OfflineGiftMode:
+                    if(Config.PreviousMode == Config.HomePageMode)
                     {
-                        Config.ScreenMode = Mode.HomePage;
+                        Config.ScreenMode = Config.HomePageMode;
                         AndroidJavaClass jnn = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
                         AndroidJavaObject jon = jnn.GetStatic<AndroidJavaObject>("currentActivity");
                         jon.Call("changePositionBottom");
                     }
-                    else if (Config.PreviousMode == Mode.In_Game)
+                    else if (Config.PreviousMode == Config.GamePlayMode)
                     
                     {                       
-                        Config.ScreenMode = Mode.In_Game;
+                        Config.ScreenMode = Config.GamePlayMode;
                     }
-                    else if (Config.PreviousMode == Mode.Menu)
+                    else if (Config.PreviousMode == Config.MenuMode)
                     {
-                        Config.ScreenMode = Mode.Menu;
+                        Config.ScreenMode = Config.MenuMode;
                     }
-                    else if (Config.PreviousMode == Mode.WapScene)
+                    else if (Config.PreviousMode == Config.GameOverMode)
                     {
-                        Config.ScreenMode = Mode.WapScene;
+                        Config.ScreenMode = Config.GameOverMode;
                     }
                     else
                     {
-                        Config.ScreenMode = Mode.Menu;
+                        Config.ScreenMode = Config.MenuMode;
                         AndroidJavaClass jnn = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
                         AndroidJavaObject jon = jnn.GetStatic<AndroidJavaObject>("currentActivity");
                         jon.Call("changePositionTop");
                     }
-                    Config.PreviousMode = Mode.None;
+                    Config.PreviousMode = 0;
                     break;
                 default:
                     break;

@@ -115,7 +115,7 @@ public class QuitPage : MonoBehaviour {
 		
 		// The small banner at the top left also shows on the result and exit screens. The full
 		// quit page only draws on QUITPAGE.
-		if(Config.ScreenMode == (int)state.EXITGAMEPAGE || Config.ScreenMode == (int)state.RESULTPAGE || Config.ScreenMode == (int)state.QUITPAGE){
+		if(Config.ScreenMode == Config.HomePageMode || Config.ScreenMode == Config.RateMode || Config.ScreenMode == Config.QuitMode){
 			if(recommandIcon1 != null){
 				if(GUI.Button(new Rect(0,0,recommandIcon1.width,recommandIcon1.height),recommandIcon1,recommandIconStyle)){
 					Config.isToAndroid = true;
@@ -131,7 +131,7 @@ public class QuitPage : MonoBehaviour {
 		}
 		
 		
-		if(Config.ScreenMode == (int)state.QUITPAGE){
+		if(Config.ScreenMode == Config.QuitMode){
 			
 			GUI.DrawTexture(new Rect(0,0,Screen.width,Screen.height),quitBg);
 			
@@ -153,7 +153,7 @@ public class QuitPage : MonoBehaviour {
 			}
 			
 			if(GUI.Button(cannelRect,string.Empty,cannelBtnStyle)){
-				Config.ScreenMode =(int)state.EXITGAMEPAGE;
+				Config.ScreenMode =Config.HomePageMode;
 			}
 			
 			if(recommandIcon2 != null){

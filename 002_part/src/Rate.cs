@@ -52,7 +52,7 @@ public class Rate : MonoBehaviour {
 	}
 	
 	void OnGUI () {
-		if(Config.ScreenMode == (int)state.RESULTPAGE){
+		if(Config.ScreenMode == Config.RateMode){
 			OffsetAnimation();
 			GUI.DrawTexture(bg_rateusRect,bg_rateusTexture);
 			
@@ -61,7 +61,7 @@ public class Rate : MonoBehaviour {
 			}
 			
 			if(GUI.Button(btn_noRect,string.Empty,btn_noStyle)){
-				Config.ScreenMode = (int)state.EXITGAMEPAGE;
+				Config.ScreenMode = Config.HomePageMode;
 			}
 		}
 	}
