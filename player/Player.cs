@@ -67,7 +67,7 @@ public static class Player
 					GUI.Tap(Number(w[1]), Number(w[2]));
 				else
 				{
-					GuiItem button = Engine.Draws.FindLast(d => d.kind == "button" && d.name == w[1]);
+					GuiItem button = Engine.Draws.Find(d => d.kind == "button" && d.name == w[1]);
 					if (button == null) Engine.Write("no button " + w[1] + " on the screen");
 					else GUI.Tap(button.rect.x + button.rect.width / 2, button.rect.y + button.rect.height / 2);
 				}
