@@ -96,6 +96,7 @@ public class PageTests
 		Game.Do("tap playStyle");
 		Assert.NotNull(Game.Drawn("brokeTexture"));
 		Assert.Contains("activity showStore()", Game.Do("tap btn_buytokensStyle"));
+		Assert.Contains("OpenURL http://games.example/moregames/index.html", Game.Do("tap btn_melrarelStyle"));
 		Assert.Equal(Config.BrokeMode, Config.ScreenMode);
 		GameObject.Find("Config").SendMessage("BuyCoins", "1");
 		Game.Wait(0.1f);

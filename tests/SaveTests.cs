@@ -62,7 +62,7 @@ public class SaveTests
 		string data = Game.Start();
 		Game.Do("tap playStyle", "tap settingStyle", "wait 1");
 		Assert.Contains("audio PlayOneShot btnClip volume 1", Game.Do("tap btn_style"));
-		Assert.Equal("btn_off", Game.Drawn("btn_style").texture == null ? null : Engine.Draws.First(d => d.name == "btn_style").texture.name);
+		Assert.Equal("btn_off", Engine.Draws.First(d => d.name == "btn_style").texture.name);
 		Game.Do("tap scrollbarStyle");
 		Assert.Equal(0, Game.Bank.volume);
 		Game.Do("tap playStyle");

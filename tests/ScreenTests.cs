@@ -22,6 +22,7 @@ public class ScreenTests
 		Game.Do("key escape");
 		Assert.Equal(Config.QuitMode, Config.ScreenMode);
 		Assert.NotNull(Game.Drawn("exitBtnStyle"));
+		Assert.NotNull(Game.Drawn("playTexture"));
 		Assert.NotNull(Game.Drawn("recommandIconStyle"));
 		Game.Do("tap cannelBtnStyle");
 		Assert.NotNull(Game.Drawn("playStyle"));

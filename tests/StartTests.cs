@@ -49,6 +49,7 @@ public class StartTests
 			Assert.Contains("_showAdmob(2)", output);
 			Assert.Contains("_hideAdmob()", output);
 			Assert.Contains("showIAPView()", output);
+			Assert.Equal(4, Directory.GetFiles(Path.Combine(data, "_Data")).Length);
 		}
 	}
 }

@@ -248,7 +248,7 @@ public class HomePage : MonoBehaviour
             {
                 Config.isToAndroid = true;
                 GameObject.Find("Audio").SendMessage("PlayAudio", AudioManager.audio_btn);
-                // Switching to SCREEN_RATE_US on the next OnGUI starts the slide-out animation
+                // Switching to RateMode on the next OnGUI starts the slide-out animation
                 // while the rate dialog opens.
                 Config.ScreenMode = Config.RateMode;
                 GameObject.Find("Rate").SendMessage("IsRateFirst");
