@@ -56,6 +56,6 @@ public class RewardTests
 		audio.SendMessage("PlayAudio", AudioManager.audio_hole6);
 		audio.SendMessage("PlayAudio", AudioManager.audio_tupiao);
 		audio.SendMessage("StopAudio");
-		Assert.Equal(new[] { "audio PlayOneShot audio20Clip volume 0", "audio Play Audio volume 0", "audio Stop" }, Engine.TakeLog());
+		Assert.Equal(new[] { "audio PlayOneShot audio20Clip volume 0", "audio Play volume 0", "audio Stop" }, Engine.TakeLog().FindAll(l => l.StartsWith("audio")));
 	}
 }

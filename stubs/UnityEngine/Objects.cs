@@ -227,7 +227,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum PhysicMaterialCombine { Average, Minimum, Multiply, Maximum }
+	public enum PhysicMaterialCombine { Average, Maximum }
 
 	public class PhysicMaterial
 	{
@@ -270,10 +270,9 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public float volume = 1;
-		public AudioClip clip;
 
 		public void PlayOneShot(AudioClip clip) { Debug.Log("audio PlayOneShot " + clip.name + " volume " + volume); }
-		public void Play() { Debug.Log("audio Play " + (clip == null ? name : clip.name) + " volume " + volume); }
+		public void Play() { Debug.Log("audio Play volume " + volume); }
 		public void Stop() { Debug.Log("audio Stop"); }
 	}
 
@@ -282,7 +281,7 @@ namespace UnityEngine
 		public int width, height;
 	}
 
-	public enum TextureFormat { ARGB32, RGB24, RGBA32 }
+	public enum TextureFormat { RGBA32 }
 
 	public class Texture2D : Texture
 	{
