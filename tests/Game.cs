@@ -61,9 +61,4 @@ static class Game
 	{
 		return (T)Engine.Behaviours().Find(b => b is T);
 	}
-
-	public static object Field(object target, string name)
-	{
-		return target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
-	}
 }
