@@ -78,17 +78,17 @@ namespace UnityEngine
 
 		public static GameObject Find(string name)
 		{
-			return Engine.scene.Find(g => !g.destroyed && g.name == name);
+			return Engine.scene.Find(g => g.name == name);
 		}
 
 		public static GameObject FindGameObjectWithTag(string tag)
 		{
-			return Engine.scene.Find(g => !g.destroyed && g.tag == tag);
+			return Engine.scene.Find(g => g.tag == tag);
 		}
 
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
-			return Engine.scene.FindAll(g => !g.destroyed && g.tag == tag).ToArray();
+			return Engine.scene.FindAll(g => g.tag == tag).ToArray();
 		}
 
 		public void SendMessage(string methodName) { Send(methodName, new object[0], true); }
