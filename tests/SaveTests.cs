@@ -34,7 +34,7 @@ public class SaveTests
 	}
 
 	[Fact]
-	public void OldPasswordZipsOfScrambledSavesBecomeReadableNewSaves()
+	public void OldPasswordZipsOfPlainSavesBecomeReadableNewSaves()
 	{
 		string data = Game.NewFolder(), old = Game.NewFolder();
 		Engine.DataPath = old;
@@ -42,11 +42,10 @@ public class SaveTests
 		Directory.CreateDirectory(Path.Combine(data, "_Data"));
 		StringWriter xml = new StringWriter();
 		new XmlSerializer(typeof(VariableBank)).Serialize(xml, new VariableBank { TotalTokens = 77, PlayerName = "Old", CloseGameTime = DateTime.Now, SurplusOnLinRewardTime = 120, RankList = new System.Collections.Generic.List<UserData>() });
-		string scrambled = new string(xml.ToString().Select(c => (char)(c ^ Config.key)).ToArray());
 		for (int i = 0; i < 4; i++)
 		{
 			string name = "SkeeBall_1_0_1_" + i, plain = Path.Combine(old, name);
-			File.WriteAllText(plain, scrambled);
+			File.WriteAllText(plain, xml.ToString());
 			handler.ZipFile(plain, Path.Combine(data, "_Data", name + ".zip"), 5, 2048, name);
 		}
 

@@ -489,12 +489,13 @@ public class DataHandler
 	//转换临时方法
 	public void OldConvertZipFiles ()
 	{
-		// Compresses the old files, still scrambled as the new format keeps them, under a name
-		// with "New" before the first underscore, e.g. SkeeBall_1_0_1_2 becomes
+		// XORs every file in the folder, zipped or not. It then compresses the old plain files
+		// under a name with "New" before the first underscore, e.g. SkeeBall_1_0_1_2 becomes
 		// SkeeBallNew_1_0_1_2.zip.
 		DirectoryInfo dirInfo = new DirectoryInfo (fileLocation); 
 		if (dirInfo.Exists && dirInfo.GetFiles ().Length > 0) {
 			foreach (FileInfo file in dirInfo.GetFiles()) {
+				EncryptionToFile(fileLocation + "/" + file.Name);
 				
 				if (!file.Name.Contains ("zip") && file.Name.Contains(fileName.Replace("New", string.Empty)))
 				{
