@@ -22,8 +22,7 @@ public class PageTests
 	{
 		string server = Game.NewFolder();
 		var list = new List<FieldModel> {
-			new FieldModel { id = "1", name = "Dice", icon = Png(server, "a.png", 165, 225), icon2 = Png(server, "b.png", 346, 200), url = "http://games.example/dice" },
-			new FieldModel { id = "2", name = "AE Gun Ball", icon = "file:///none", icon2 = "file:///none", url = "http://games.example/gun" } };
+			new FieldModel { id = "1", name = "Dice", icon = Png(server, "a.png", 165, 225), icon2 = Png(server, "b.png", 346, 200), url = "http://games.example/dice" } };
 		using (FileStream f = File.Create(Path.Combine(server, "list.xml")))
 			new XmlSerializer(typeof(List<FieldModel>)).Serialize(f, list);
 

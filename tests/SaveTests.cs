@@ -21,6 +21,15 @@ public class SaveTests
 		DataHandler.Current.SaveData(Game.Bank);
 		Assert.Equal(new[] { 0, 1, 2, 3 }.Select(i => "SkeeBallNew_1_0_1_" + i + ".zip"), Counters(data));
 		Game.Bank.TotalTickets = 20;
+		Game.Bank.PlayerName = "Zoë";
+		DataHandler.Current.SaveData(Game.Bank);
+		Assert.Equal(new[] { 0, 1, 3, 4 }.Select(i => "SkeeBallNew_1_0_1_" + i + ".zip"), Counters(data));
+		VariableBank loaded = new DataHandler().LoadData();
+		Assert.Equal(20, loaded.TotalTickets);
+		Assert.Equal("Zoë", loaded.PlayerName);
+
+		// A save that can't be written leaves the four saves as they were.
+		Game.Bank.PlayerName = "Bob\u0001";
 		DataHandler.Current.SaveData(Game.Bank);
 		Assert.Equal(new[] { 0, 1, 3, 4 }.Select(i => "SkeeBallNew_1_0_1_" + i + ".zip"), Counters(data));
 		Assert.Equal(20, new DataHandler().LoadData().TotalTickets);
@@ -83,6 +92,7 @@ public class SaveTests
 		Assert.True(Config.isSupportIAB);
 		Assert.Equal("1.0.2", Config.versionName);
 		Assert.Equal(5, Config.wapBuyCount);
+		Assert.Contains("SkeeBallNew_1_0_2_0.zip", Counters(data));
 		Game.Start(data);
 		Assert.Equal(230, Game.Bank.TotalTokens);
 	}

@@ -45,7 +45,7 @@ public class DataHandler
 	public void SaveData (VariableBank variableBank) 
 	{
 		versionName = VersionNameHandler(Config.versionName);
-		if((versionName != null && !string.Empty.Equals(versionName)))
+		if((versionName == null || string.Empty.Equals(versionName)))
 			versionName = VersionNameHandler("1.0.1");
 
 		UnZipFiles ();
@@ -65,7 +65,8 @@ public class DataHandler
 				curNum = curNum + 1;
 				
 				string host = fileName + "_" + versionName + "_" + curNum;
-				CeartToFile(host, variableBank);
+				if(!CeartToFile(host, variableBank))
+					return;
 				
 				// Overwriting the previous newest with the new data leaves two copies of the
 				// latest save.
@@ -88,7 +89,8 @@ public class DataHandler
 				// The counter restarts at 1 under a new version name, because the version parts
 				// decide its order.
 				string host = fileName + "_" + versionName + "_" + 1;
-				CeartToFile(host, variableBank);
+				if(!CeartToFile(host, variableBank))
+					return;
 				DeleteToFile(fileLocation + "/" + fileName + "_" + versionNumList[versionNumList.Count - 2]);
 			}
 			
@@ -98,7 +100,8 @@ public class DataHandler
 			// On the first save the same file is copied to counters 1 to 3, so later loads always
 			// find four files.
 			string host = fileName + "_" + versionName + "_" + 0;
-			CeartToFile(host, variableBank);
+			if(!CeartToFile(host, variableBank))
+				return;
 			
 			FileInfo fileInfo = new FileInfo (fileLocation + "/" + host);
 			for(int i = 1; i< 4; i++)
@@ -116,10 +119,10 @@ public class DataHandler
 	}
 	
 	/// <summary>
-	/// Serializes to XML, then scrambles the file in place. Errors are only logged and never reach
-	/// the caller.
+	/// Serializes to XML, then scrambles the file in place. Errors are only logged; on one the plain
+	/// copies are removed and false is returned, so the saved .zip files stay as they were.
 	/// </summary>
-	private void CeartToFile (string realyFileName, VariableBank variableBank)
+	private bool CeartToFile (string realyFileName, VariableBank variableBank)
 	{
 		StreamWriter writer = null;
 		try {
@@ -128,9 +131,11 @@ public class DataHandler
 				serializer.Serialize (writer, variableBank);
 			}
 			EncryptionToFile(fileLocation + "/" + realyFileName);
-			
+			return true;
 		} catch (Exception ex) {
 			Debug.Log (ex.StackTrace);			
+			DeleteFilesWithoutZip ();
+			return false;
 		} finally {
 			if (writer != null) 
 				writer.Close ();
@@ -173,16 +178,16 @@ public class DataHandler
 	}
 	
 	/// <summary>
-	/// Each byte goes through Encoding.Default in both directions.
+	/// Each character is XORed, so any text comes back whole; ASCII text scrambles as its bytes did.
 	/// </summary>
 	private string encryptDecryptStr(string text, byte key)
 	{
-		byte[] bs = System.Text.Encoding.Default.GetBytes(text);
+		char[] bs = text.ToCharArray();
 		for(int i = 0; i < bs.Length; i++)
 		{
-			bs[i] = (byte)(bs[i] ^ key);
+			bs[i] = (char)(bs[i] ^ key);
 		}
-	    return System.Text.Encoding.Default.GetString(bs);
+	    return new string(bs);
 	}
 	
 	/// <summary>
@@ -584,30 +589,30 @@ public class DataHandler
 
 	public static void UnZip (string fileToUnZip, string unZipDestination)
 	{
-		ZipInputStream zipStream = new ZipInputStream (File.OpenRead (fileToUnZip));
-		zipStream.Password = "<zip-password>";
-		ZipEntry ent;
-		while ((ent = zipStream.GetNextEntry ()) != null) {
-			unZipDestination += "/";
-			// Entry paths are flattened to the bare file name. Directory entries have an empty
-			// name and are skipped.
-			string currFileName = System.IO.Path.GetFileName (ent.Name);
-			Directory.CreateDirectory (unZipDestination);
-			if (currFileName != string.Empty) {
-				FileStream fileStream = File.Create (unZipDestination + currFileName);
-				int size = 2048;
-				byte[] data = new byte[2048];
-				while (true) {
-					size = zipStream.Read (data, 0, data.Length);
-					if (size > 0)
-						fileStream.Write (data, 0, size);
-					else
-						break;
+		using (ZipInputStream zipStream = new ZipInputStream (File.OpenRead (fileToUnZip))) {
+			zipStream.Password = "<zip-password>";
+			ZipEntry ent;
+			while ((ent = zipStream.GetNextEntry ()) != null) {
+				unZipDestination += "/";
+				// Entry paths are flattened to the bare file name. Directory entries have an empty
+				// name and are skipped.
+				string currFileName = System.IO.Path.GetFileName (ent.Name);
+				Directory.CreateDirectory (unZipDestination);
+				if (currFileName != string.Empty) {
+					using (FileStream fileStream = File.Create (unZipDestination + currFileName)) {
+						int size = 2048;
+						byte[] data = new byte[2048];
+						while (true) {
+							size = zipStream.Read (data, 0, data.Length);
+							if (size > 0)
+								fileStream.Write (data, 0, size);
+							else
+								break;
+						}
+					}
 				}
-				fileStream.Close ();
 			}
 		}
-		zipStream.Close ();
 	}
 
 }

@@ -985,9 +985,9 @@ public class GamePlay : MonoBehaviour
 
                 // Hands the score and the encoded table to the host Android activity's submitScore
                 // method; this only works when the game runs inside the Android player.
-                AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-                AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-                jo.Call("submitScore", VariableBank.Current.Score.ToString(), rankList);
+                using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+                using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+                    jo.Call("submitScore", VariableBank.Current.Score.ToString(), rankList);
 
             }
 

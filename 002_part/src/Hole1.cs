@@ -94,6 +94,8 @@ public class Hole1 : MonoBehaviour {
 		}
 		VariableBank.Current.IsPlayScore100Animation = true;
 		//remove ball
+		if (isStart)
+			Destroy(GameObject.Find(objectName));
 		gameTime = Time.time;
 		// objectName is only used once isStart is set, and both are written together, so Update
 		// does not act on a stale name.

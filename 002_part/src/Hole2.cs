@@ -9,7 +9,7 @@ public class Hole2 : MonoBehaviour {
 
 	void Update () {
 		// Same one-second delayed removal as the other holes. A second ball within that second
-		// replaces objectName, so only the latest ball is removed.
+		// has the first one removed at once and takes its place.
 		if (Time.time - gameTime > 1f && isStart) {
 			Destroy(GameObject.Find(objectName));
 			isStart = false;
@@ -83,6 +83,8 @@ public class Hole2 : MonoBehaviour {
 		}
 		VariableBank.Current.IsPlayScore100Animation = true;
 		//remove ball
+		if (isStart)
+			Destroy(GameObject.Find(objectName));
 		gameTime = Time.time;
 		isStart = true;
 		// Set last. Update needs both gameTime and objectName before acting.

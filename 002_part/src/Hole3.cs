@@ -76,6 +76,8 @@ public class Hole3 : MonoBehaviour {
 		// Any hole other than 1 or 2 resets the consecutive 100-point count.
 		VariableBank.Current.Score100ContinueGoalCount = 0;//score 100 0
 		//remove ball
+		if (isStart)
+			Destroy(GameObject.Find(objectName));
 		gameTime = Time.time;
 		isStart = true;
 		objectName = col.name;

@@ -76,6 +76,8 @@ public class Hole4 : MonoBehaviour {
 		// Breaks the consecutive 100-point streak.
 		VariableBank.Current.Score100ContinueGoalCount = 0;//score 100 0
 		//remove ball
+		if (isStart)
+			Destroy(GameObject.Find(objectName));
 		gameTime = Time.time;
 		isStart = true;
 		objectName = col.name;

@@ -25,6 +25,8 @@ public class Hole7 : MonoBehaviour {
 		lightObj.renderer.enabled = false;
 		VariableBank.Current.Score100ContinueGoalCount = 0;//score 100 0
 		//remove ball
+		if (isStart)
+			Destroy(GameObject.Find(objectName));
 		gameTime = Time.time;
 		isStart = true;
 		objectName = col.name;

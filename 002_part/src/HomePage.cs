@@ -88,11 +88,11 @@ public class HomePage : MonoBehaviour
         oriPositionBuyTokensX = (Screen.width - buyTokensBtnTexture.width * ScreenConfig.proportionScreenX) / 2;
         oriPositionExchangeX = (Screen.width - ticketsExchangeBtnTexture.width * ScreenConfig.proportionScreenX) / 2;
         // Rate-us is centred on the point a quarter of the way across the gap left of the exchange
-        // button, and more-games mirrors it on the right. Both use the exchange button's width, so
-        // swapping that texture shifts them as well.
+        // button, and more-games is centred on its mirror point on the right. Both use the exchange
+        // button's width, so swapping that texture shifts them as well.
         oriPositionRateUsX = (Screen.width - ticketsExchangeBtnTexture.width * ScreenConfig.proportionScreenX) / 4 - (rateUsTexture.width * ScreenConfig.proportionScreenX / 2);
         oriPositionContacUsX = Screen.width - contactUsTexture.width * ScreenConfig.proportionScreenX;
-        oriPositionMelrarelX = Screen.width - (Screen.width - ticketsExchangeBtnTexture.width * ScreenConfig.proportionScreenX) / 4 - (rateUsTexture.width * ScreenConfig.proportionScreenX / 2);
+        oriPositionMelrarelX = Screen.width - (Screen.width - ticketsExchangeBtnTexture.width * ScreenConfig.proportionScreenX) / 4 - (melrarelTexture.width * ScreenConfig.proportionScreenX / 2);
 
         backgroundRect = new Rect(0, 0, Screen.width, Screen.height);
         // Heights are scaled by proportionScreenX to keep the textures' aspect ratio. Only the

@@ -201,8 +201,10 @@ public class QuitPage : MonoBehaviour {
 	
 	IEnumerator GetRecommandField(){
 		if(RecommandModel.fieldList.Count > 0){
-			int index = UnityEngine.Random.Range(0,RecommandModel.fieldList.Count -1);
+			int index = UnityEngine.Random.Range(0,RecommandModel.fieldList.Count);
 			fieldModel = RecommandModel.fieldList[index];
+			recommandIcon1 = null;
+			recommandIcon2 = null;
 		}
 		
 		

@@ -17,7 +17,7 @@ public class RecommandModel : MonoBehaviour {
 	/// </summary>
 	public static FieldModel GetField(){
 		if(fieldList.Count > 0){
-			int index = UnityEngine.Random.Range(0,RecommandModel.fieldList.Count -1);
+			int index = UnityEngine.Random.Range(0,RecommandModel.fieldList.Count);
 			return RecommandModel.fieldList[index];
 		}
 		else{

@@ -6,11 +6,13 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class AndroidJavaObject
+	public class AndroidJavaObject : System.IDisposable
 	{
 		protected readonly string className;
 
 		public AndroidJavaObject(string className) { this.className = className; }
+
+		public void Dispose() { }
 
 		public void Call(string methodName, params object[] args)
 		{
