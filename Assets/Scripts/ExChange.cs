@@ -65,7 +65,7 @@ public class ExChange : MonoBehaviour
 	
 	void OnGUI()
 	{
-		if ((Config.ScreenMode == 5 || Config.ScreenMode == 6)) {
+		if (Config.ScreenMode == Config.ExChangeMode || Config.ScreenMode == Config.ExChangeTipMode) {
 			
 			// changeTokens is set from selectIndex on every GUI pass, so the affordability check
 			// and the success label always use the bundle that is currently selected. Bundle 1
@@ -162,22 +162,23 @@ public class ExChange : MonoBehaviour
 						}
 						isYes = true;
 					}
-					// The mode is switched to 6 and the result panel opened on both success and
-					// shortfall; only isYes tells them apart. The outer guard accepts mode 6 as
-					// well as 5, so the screen keeps drawing after this change.
-					Config.ScreenMode = 6;
+					// The mode is switched to ExChangeTipMode and the result panel opened on both
+					// success and shortfall; only isYes tells them apart. The outer guard accepts
+					// ExChangeTipMode as well as ExChangeMode, so the screen keeps drawing after this
+					// change.
+					Config.ScreenMode = Config.ExChangeTipMode;
 					this.isTip = true;
 					GameObject.Find("Audio").SendMessage("PlayAudio", AudioManager.audio_btn);
 				}
 				if (GUI.Button(btn_noRect, string.Empty, btn_noStyle)) {
-					// Modes 1, 5 and 6 all return to mode 1, so leaving after one or more
-					// exchanges still lands on mode 1. Any other previous mode returns to mode 2.
-					if ((Config.PreviousMode == 1 || Config.PreviousMode == 5 || Config.PreviousMode
-						== 6)) {
-						Config.ScreenMode = 1;
+					// HomePageMode, ExChangeMode and ExChangeTipMode all return home, so leaving after
+					// one or more exchanges still lands there. Any other previous mode returns to the
+					// menu.
+					if (Config.PreviousMode == Config.HomePageMode || Config.PreviousMode == Config.ExChangeMode || Config.PreviousMode == Config.ExChangeTipMode) {
+						Config.ScreenMode = Config.HomePageMode;
 					}
 					else {
-						Config.ScreenMode = 2;
+						Config.ScreenMode = Config.MenuMode;
 					}
 					GameObject.Find("Audio").SendMessage("PlayAudio", AudioManager.audio_btn);
 				}

@@ -212,7 +212,7 @@ public class GamePlay : MonoBehaviour
     void Update()
     {
 
-        if (Config.ScreenMode == 3 || Config.ScreenMode == 10)
+        if (Config.ScreenMode == Config.GamePlayMode || Config.ScreenMode == Config.GameOverMode)
         {
 
             ChangeMachineTexture();
@@ -221,7 +221,7 @@ public class GamePlay : MonoBehaviour
 
             // Once the last ball is thrown, the camera runs a fixed sequence: follow the ball for
             // 3 seconds, return to the source view, then move to the game-over view, and only then
-            // switch to mode 10 and dispense tickets. isOver keeps the source-view step from
+            // switch to GameOverMode and dispense tickets. isOver keeps the source-view step from
             // running again once the over view has begun.
             if (VariableBank.Current.RemainBallCount == 0) // over gui
             {
@@ -270,7 +270,7 @@ public class GamePlay : MonoBehaviour
                 else
                 {
 
-                    Config.ScreenMode = 10;
+                    Config.ScreenMode = Config.GameOverMode;
 
                     // ticketTime is refreshed after every dispensing step, so this throttles
                     // GenerateTiket to at most one step per frame past that small gap;
@@ -321,7 +321,7 @@ public class GamePlay : MonoBehaviour
 
                         isTakenAnim = true;
 
-                        // Each round costs 2 tokens; the replay button sends the player to mode 8
+                        // Each round costs 2 tokens; the replay button sends the player to BrokeMode
                         // instead when fewer than 2 remain.
                         VariableBank.Current.TotalTokens -= 2;
 
@@ -893,7 +893,7 @@ public class GamePlay : MonoBehaviour
     void OnGUI()
     {
 
-        if (Config.ScreenMode == 10)
+        if (Config.ScreenMode == Config.GameOverMode)
         {
 
             // 背景
@@ -908,14 +908,14 @@ public class GamePlay : MonoBehaviour
 
                     SaveHighScore();
 
-                    // Replay needs 2 tokens. Without them the screen switches to mode 8, and
-                    // PreviousMode is set to 8 as well.
+                    // Replay needs 2 tokens. Without them the screen switches to BrokeMode, and
+                    // PreviousMode is set to BrokeMode as well.
                     if (VariableBank.Current.TotalTokens < 2)
                     {
 
-                        Config.ScreenMode = 8;
+                        Config.ScreenMode = Config.BrokeMode;
 
-                        Config.PreviousMode = 8;
+                        Config.PreviousMode = Config.BrokeMode;
 
                         DestroyTickets();
 
@@ -923,7 +923,7 @@ public class GamePlay : MonoBehaviour
                     else
                     {
 
-                        Config.ScreenMode = 3;
+                        Config.ScreenMode = Config.GamePlayMode;
 
                         GameObject.Find("Audio").SendMessage("PlayAudio", AudioManager.audio_btn);
 
@@ -951,7 +951,7 @@ public class GamePlay : MonoBehaviour
 
                 GameObject.Find("Audio").SendMessage("PlayAudio", AudioManager.audio_btn);
 
-                Config.ScreenMode = 2;
+                Config.ScreenMode = Config.MenuMode;
 
                 TicketRecord();
 
@@ -996,7 +996,7 @@ public class GamePlay : MonoBehaviour
 
         }
 
-        if (Config.ScreenMode == 3)
+        if (Config.ScreenMode == Config.GamePlayMode)
         {
 
             // taken anim
@@ -1019,11 +1019,11 @@ public class GamePlay : MonoBehaviour
         }
 
         // ticket & token bg
-        if (Config.ScreenMode != 1 &&
-            Config.PreviousMode != 1 &&
-            Config.ScreenMode != 7 &&
-            Config.ScreenMode != 8 &&
-            Config.ScreenMode != 9)
+        if (Config.ScreenMode != Config.HomePageMode &&
+            Config.PreviousMode != Config.HomePageMode &&
+            Config.ScreenMode != Config.QuitMode &&
+            Config.ScreenMode != Config.BrokeMode &&
+            Config.ScreenMode != Config.RateMode)
         {
 
             GUI.DrawTexture(bg_tiketsRect, bg_tikets);
@@ -1037,15 +1037,15 @@ public class GamePlay : MonoBehaviour
         }
 
         // progress
-        if (Config.ScreenMode == 2 ||
-            Config.ScreenMode == 3 ||
-            Config.ScreenMode == 8 ||
-            Config.ScreenMode == 4 ||
-            Config.ScreenMode == 5 ||
-            Config.ScreenMode == 10)
+        if (Config.ScreenMode == Config.MenuMode ||
+            Config.ScreenMode == Config.GamePlayMode ||
+            Config.ScreenMode == Config.BrokeMode ||
+            Config.ScreenMode == Config.SettingMode ||
+            Config.ScreenMode == Config.ExChangeMode ||
+            Config.ScreenMode == Config.GameOverMode)
         {
 
-            if (VariableBank.Current.TotalTokens < 200 && Config.ScreenMode != 8)
+            if (VariableBank.Current.TotalTokens < 200 && Config.ScreenMode != Config.BrokeMode)
             {
 
                 GUI.DrawTexture(progressRect, progressTexture);

@@ -47,7 +47,7 @@ public class Setting : MonoBehaviour {
 	void Update(){
 		// Rects are rebuilt once on each entry to the settings screen, so the toggles and buttons
 		// slide in again every time it opens.
-		if (Config.ScreenMode == 4) {
+		if (Config.ScreenMode == Config.SettingMode) {
 			if (isFirst) {
 				InitRect();
 				isFirst = false;
@@ -59,8 +59,8 @@ public class Setting : MonoBehaviour {
 
 	void OnGUI () {
 		// OnGUI runs several times per frame, so everything here is drawn and handled only while
-		// ScreenMode is 4.
-		if (Config.ScreenMode == 4) {	// setting page
+		// ScreenMode is SettingMode.
+		if (Config.ScreenMode == Config.SettingMode) {	// setting page
 			//动画
 			OffsetAnimation();
 
@@ -124,13 +124,13 @@ public class Setting : MonoBehaviour {
 			if (Config.isGamePlayToSetting == true) {
 				if (GUI.Button(resumeBtnRect, "", resumeStyle)) {
 					GameObject.Find("Audio").SendMessage("PlayAudio", AudioManager.audio_btn);
-					// Mode 3 returns to play without resetting anything.
-					Config.ScreenMode = 3;
+					// GamePlayMode returns to play without resetting anything.
+					Config.ScreenMode = Config.GamePlayMode;
 					Config.isGamePlayToSetting = false;
 				}
 				if (GUI.Button(menuBtnRect, "", menuStyle)) {
 					GameObject.Find("Audio").SendMessage("PlayAudio", AudioManager.audio_btn);
-					Config.ScreenMode = 2;
+					Config.ScreenMode = Config.MenuMode;
 					// Balls still in play are destroyed before gameplay is reset, so none carry
 					// over to the next round.
 					DestoryBall();
