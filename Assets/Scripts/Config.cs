@@ -17,8 +17,8 @@ public class Config : MonoBehaviour {
     public const string zipPassword = "ZIP_PASSWORD_PLACEHOLDER";
     public const byte key = 123;
     public const string defaultPlayName = "Player1";
-    public const long TicketToToken = 25;
-    public const long ScoreToTicket = 50;
+    public const int TicketToToken = 25;
+    public const int ScoreToTicket = 50;
 
     public static float proportionX;
     public static float proportionY;

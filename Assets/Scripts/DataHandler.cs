@@ -155,7 +155,7 @@ public class DataHandler
 			using(reader = new StreamReader(path))
 			{
 				string text = reader.ReadToEnd();
-				textStr = encryptDecryptStr(text, 123);
+				textStr = encryptDecryptStr(text, Config.key);
 			}
 			
 			

@@ -145,7 +145,7 @@ public class ExChange : MonoBehaviour
 					// tickets. This check must match the amounts subtracted in the switch below; a
 					// bundle whose deduction differs from changeTokens * 25 could drive the
 					// balance negative or refuse a valid trade.
-					if (VariableBank.Current.TotalTickets >= (this.changeTokens * 25)) {
+					if (VariableBank.Current.TotalTickets >= (this.changeTokens * Config.TicketToToken)) {
 						switch (this.selectIndex) {
 							case 1:
 								VariableBank.Current.TotalTickets -= 25;

@@ -181,7 +181,7 @@ public class GamePlay : MonoBehaviour
 
     private float score100Time = 0f;
 
-    private GameObject[] ballObjects = new GameObject[9];
+    private GameObject[] ballObjects = new GameObject[Config.OnceGameBallsCount];
 
     public class AscComparer : IComparer<UserData>
     {
@@ -323,7 +323,7 @@ public class GamePlay : MonoBehaviour
 
                         // Each round costs 2 tokens; the replay button sends the player to BrokeMode
                         // instead when fewer than 2 remain.
-                        VariableBank.Current.TotalTokens -= 2;
+                        VariableBank.Current.TotalTokens -= Config.OnceGameTokenCount;
 
                         StartCoroutine(TakenAnimation());
 
@@ -359,7 +359,7 @@ public class GamePlay : MonoBehaviour
         // physics step until AddForceByBall clears isMove. The lane push uses Z at 1.5 times
         // forceY.
         if (isMove &&
-            (oriSequence >= 0 && oriSequence < 9))
+            (oriSequence >= 0 && oriSequence < Config.OnceGameBallsCount))
         {
 
             if (ballObjects[oriSequence] != null)
@@ -400,9 +400,9 @@ public class GamePlay : MonoBehaviour
 
             // The drag only counts once the finger moves up more than 10 scaled pixels; going past
             // 410 launches the ball straight away, without waiting for release.
-            float minY = 10 * ScreenConfig.proportionY;
+            float minY = Config.minDragDistance * ScreenConfig.proportionY;
 
-            float maxY = 410 * ScreenConfig.proportionY;
+            float maxY = Config.maxDragDistance * ScreenConfig.proportionY;
 
             float offsetY = Input.mousePosition.y - startVector.y;
 
@@ -700,7 +700,7 @@ public class GamePlay : MonoBehaviour
 
         curTicketIndex = 1;
 
-        VariableBank.Current.RemainBallCount = 9;
+        VariableBank.Current.RemainBallCount = Config.OnceGameBallsCount;
 
         ticketList.Clear();
 
@@ -752,7 +752,7 @@ public class GamePlay : MonoBehaviour
 
         // One ticket per full 50 points, truncated by integer division; for example, a score of
         // 170 gives 3 tickets and a score of 49 gives none.
-        ticketTotalCount = VariableBank.Current.Score / 50;
+        ticketTotalCount = VariableBank.Current.Score / Config.ScoreToTicket;
 
         // curTicketIndex starts at 1 and is incremented after each spawn, so tickets
         // 1..ticketTotalCount are created; with a total of 0, nothing is spawned and the next call
@@ -874,7 +874,7 @@ public class GamePlay : MonoBehaviour
             if (string.Empty.Equals(VariableBank.Current.PlayerName.Trim()))
             {
 
-                VariableBank.Current.PlayerName = "Player1";
+                VariableBank.Current.PlayerName = Config.defaultPlayName;
 
             }
 
@@ -910,7 +910,7 @@ public class GamePlay : MonoBehaviour
 
                     // Replay needs 2 tokens. Without them the screen switches to BrokeMode, and
                     // PreviousMode is set to BrokeMode as well.
-                    if (VariableBank.Current.TotalTokens < 2)
+                    if (VariableBank.Current.TotalTokens < Config.OnceGameTokenCount)
                     {
 
                         Config.ScreenMode = Config.BrokeMode;
@@ -1045,7 +1045,7 @@ public class GamePlay : MonoBehaviour
             Config.ScreenMode == Config.GameOverMode)
         {
 
-            if (VariableBank.Current.TotalTokens < 200 && Config.ScreenMode != Config.BrokeMode)
+            if (VariableBank.Current.TotalTokens < Config.GiftTokenLimit && Config.ScreenMode != Config.BrokeMode)
             {
 
                 GUI.DrawTexture(progressRect, progressTexture);
@@ -1056,7 +1056,7 @@ public class GamePlay : MonoBehaviour
 
         }
 
-        if (VariableBank.Current.TotalTokens < 200)
+        if (VariableBank.Current.TotalTokens < Config.GiftTokenLimit)
         {
 
             ProgressAnimation();
@@ -1078,7 +1078,7 @@ public class GamePlay : MonoBehaviour
         if (string.Empty.Equals(VariableBank.Current.PlayerName.Trim()))
         {
 
-            VariableBank.Current.PlayerName = "Player1";
+            VariableBank.Current.PlayerName = Config.defaultPlayName;
 
         }
 
@@ -1246,7 +1246,7 @@ public class GamePlay : MonoBehaviour
         if (VariableBank.Current.SurplusOnLinRewardTime == 0)
         {
 
-            VariableBank.Current.SurplusOnLinRewardTime = 120f;
+            VariableBank.Current.SurplusOnLinRewardTime = Config.OnLineRewardTime;
 
             VariableBank.Current.TotalTokens += 1;
 
@@ -1289,16 +1289,16 @@ public class GamePlay : MonoBehaviour
         // The bar width is derived from the saved remaining time, so a countdown carried over from
         // before resumes with a partly filled bar; for example, 60 seconds left gives half the
         // width.
-        progressOffset = progressOnTexture.width * ScreenConfig.proportionScreenX / 120f;
+        progressOffset = progressOnTexture.width * ScreenConfig.proportionScreenX / Config.OnLineRewardTime;
 
         progressOnRect = new Rect(0, Screen.height / 6f,
                                   0, progressOnTexture.height * ScreenConfig.proportionScreenX);
 
-        if (VariableBank.Current.SurplusOnLinRewardTime < 120f)
+        if (VariableBank.Current.SurplusOnLinRewardTime < Config.OnLineRewardTime)
         {
 
             progressOnRect.Set(progressOnRect.x, progressOnRect.y,
-                               progressOnRect.width + progressOffset * (120f - VariableBank.Current.SurplusOnLinRewardTime), progressOnRect.height);
+                               progressOnRect.width + progressOffset * (Config.OnLineRewardTime - VariableBank.Current.SurplusOnLinRewardTime), progressOnRect.height);
 
         }
 

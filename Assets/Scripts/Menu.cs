@@ -113,7 +113,7 @@ public class Menu : MonoBehaviour
             GUI.Label(brokeTextRect,VariableBank.Current.SurplusOnLinRewardTime.ToString(), brokeTextStyle);
             // Once the balance reaches 2 tokens again (for example after buying), the shop closes
             // itself on the next GUI pass.
-            if (VariableBank.Current.TotalTokens >= 2)
+            if (VariableBank.Current.TotalTokens >= Config.OnceGameTokenCount)
             {
                 Config.ScreenMode = Config.MenuMode;
             }
@@ -134,7 +134,7 @@ public class Menu : MonoBehaviour
             {
                 // Playing costs at least 2 tokens; below that the shop opens instead, and
                 // PreviousMode is set so back from the redeem screen returns to the shop.
-                if (VariableBank.Current.TotalTokens < 2)
+                if (VariableBank.Current.TotalTokens < Config.OnceGameTokenCount)
                 {
                     Config.ScreenMode = Config.BrokeMode;
                     Config.PreviousMode = Config.BrokeMode;
