@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using ICSharpCode.SharpZipLib.Zip;
 using System.Collections.Generic;
 
 public class Config : MonoBehaviour {
@@ -145,10 +144,10 @@ public class Config : MonoBehaviour {
         ShowSupportIAB();
         
         //初始化VariableBank                                                                                                          
-        VariableBank variableBank = new VariableBank();
+        new VariableBank();
         
         //创建dataHandler
-        DataHandler dataHandler = new DataHandler();
+        new DataHandler();
         //判断是否是旧格式，需要转格式
         OldConvertToNewZip(DataHandler.Current);
         VariableBank loadedBank = DataHandler.Current.LoadData();

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using System.IO;
-using System.Text;
 using ICSharpCode.SharpZipLib.Zip;
 using System.Xml.Serialization;
 
@@ -45,7 +44,7 @@ public class DataHandler
 	public void SaveData (VariableBank variableBank) 
 	{
 		versionName = VersionNameHandler(Config.versionName);
-		if((versionName == null || string.Empty.Equals(versionName)))
+		if(versionName == null || string.Empty.Equals(versionName))
 			versionName = VersionNameHandler("1.0.1");
 
 		UnZipFiles ();
@@ -538,7 +537,6 @@ public class DataHandler
 	{
 		if (File.Exists (fileToZip)) {
 			byte[] bytes	= File.ReadAllBytes(fileToZip);
-			string bytesStr	= Encoding.Default.GetString(bytes);
 			byte[] newBytes	= CLZF.Compress(bytes);
 			File.WriteAllBytes(zipedFile, newBytes);
 		}
@@ -549,7 +547,6 @@ public class DataHandler
 		if (File.Exists (fileToUnZip)) {
 			byte[] bytes		= File.ReadAllBytes(fileToUnZip);
 			byte[] newBytes		= CLZF.Decompress(bytes);
-			string bytesStr		= Encoding.Default.GetString(newBytes);
 			File.WriteAllBytes(unZipDestination + "/" + fileName, newBytes);
 		}
 	}

@@ -202,56 +202,56 @@ public class ExChange : MonoBehaviour
 	private void InitRect ()
 	{
 		ScreenConfig.getScreenScale();
-		this.backgroudRect = new Rect(0f, 0f, (float)Screen.width, (float)Screen.height);
+		this.backgroudRect = new Rect(0f, 0f, Screen.width, Screen.height);
 		// The exchange background is centred on the screen and scaled by proportionScreenX on both
 		// axes, which keeps its aspect ratio.
-		this.bg_exchangeRect = new Rect(((float)Screen.width - ((float)this.bg_exchange.width* ScreenConfig.proportionScreenX))/2, ((float)Screen.height - ((float)this.bg_exchange.height * ScreenConfig.proportionScreenX))/2, (float)this.bg_exchange.width * ScreenConfig.proportionScreenX, (float)this.bg_exchange.height*ScreenConfig.proportionScreenX);
-		scoreTextRect = new Rect((float)Screen.width * 0.6f, (float)Screen.height * 0.445f, 150 * ScreenConfig.proportionScreenX, 50 * ScreenConfig.proportionScreenY);
+		this.bg_exchangeRect = new Rect((Screen.width - (this.bg_exchange.width* ScreenConfig.proportionScreenX))/2, (Screen.height - (this.bg_exchange.height * ScreenConfig.proportionScreenX))/2, this.bg_exchange.width * ScreenConfig.proportionScreenX, this.bg_exchange.height*ScreenConfig.proportionScreenX);
+		scoreTextRect = new Rect(Screen.width * 0.6f, Screen.height * 0.445f, 150 * ScreenConfig.proportionScreenX, 50 * ScreenConfig.proportionScreenY);
         print("height,width==> " +Screen.height + ", "+ Screen.width);
         // The bundle buttons have hand-tuned positions for 640, 600 and 800 pixel wide screens.
         // Every other width falls back to the values in the final branch.
         if (Screen.width == 640)
 		{
-			btn_button1Rect = new Rect((float)Screen.width * 0.19f, (float)Screen.height * 0.515f, (float)this.btn_button.width * ScreenConfig.proportionScreenX, (float)this.btn_button.height * ScreenConfig.proportionScreenX);
-			btn_button3Rect = new Rect((float)Screen.width * 0.19f, (float)Screen.height * 0.673f, (float)this.btn_button.width * ScreenConfig.proportionScreenX, (float)this.btn_button.height * ScreenConfig.proportionScreenX);
-			btn_button2Rect = new Rect((float)Screen.width * 0.19f, (float)Screen.height * 0.594f, (float)this.btn_button.width * ScreenConfig.proportionScreenX, (float)this.btn_button.height * ScreenConfig.proportionScreenX);
+			btn_button1Rect = new Rect(Screen.width * 0.19f, Screen.height * 0.515f, this.btn_button.width * ScreenConfig.proportionScreenX, this.btn_button.height * ScreenConfig.proportionScreenX);
+			btn_button3Rect = new Rect(Screen.width * 0.19f, Screen.height * 0.673f, this.btn_button.width * ScreenConfig.proportionScreenX, this.btn_button.height * ScreenConfig.proportionScreenX);
+			btn_button2Rect = new Rect(Screen.width * 0.19f, Screen.height * 0.594f, this.btn_button.width * ScreenConfig.proportionScreenX, this.btn_button.height * ScreenConfig.proportionScreenX);
 		}
 		else if (Screen.width == 600)
 		{
-			btn_button1Rect = new Rect((float)Screen.width * 0.17f, (float)Screen.height * 0.515f, (float)this.btn_button.width * ScreenConfig.proportionScreenX, (float)this.btn_button.height * ScreenConfig.proportionScreenX);
-			btn_button3Rect = new Rect((float)Screen.width * 0.17f, (float)Screen.height * 0.66f, (float)this.btn_button.width * ScreenConfig.proportionScreenX, (float)this.btn_button.height * ScreenConfig.proportionScreenX);
-			btn_button2Rect = new Rect((float)Screen.width * 0.17f, (float)Screen.height * 0.585f, (float)this.btn_button.width * ScreenConfig.proportionScreenX, (float)this.btn_button.height * ScreenConfig.proportionScreenX);
+			btn_button1Rect = new Rect(Screen.width * 0.17f, Screen.height * 0.515f, this.btn_button.width * ScreenConfig.proportionScreenX, this.btn_button.height * ScreenConfig.proportionScreenX);
+			btn_button3Rect = new Rect(Screen.width * 0.17f, Screen.height * 0.66f, this.btn_button.width * ScreenConfig.proportionScreenX, this.btn_button.height * ScreenConfig.proportionScreenX);
+			btn_button2Rect = new Rect(Screen.width * 0.17f, Screen.height * 0.585f, this.btn_button.width * ScreenConfig.proportionScreenX, this.btn_button.height * ScreenConfig.proportionScreenX);
 			
-			scoreTextRect = new Rect((float)Screen.width * 0.6f, (float)Screen.height * 0.45f, 150 * ScreenConfig.proportionScreenX, 50 * ScreenConfig.proportionScreenY);
+			scoreTextRect = new Rect(Screen.width * 0.6f, Screen.height * 0.45f, 150 * ScreenConfig.proportionScreenX, 50 * ScreenConfig.proportionScreenY);
 			
 		}
 		else if (Screen.width == 800)
 		{
-			btn_button1Rect = new Rect((float)Screen.width * 0.24f, (float)Screen.height * 0.51f, (float)this.btn_button.width * ScreenConfig.proportionScreenX, (float)this.btn_button.height * ScreenConfig.proportionScreenX);
-			btn_button3Rect = new Rect((float)Screen.width * 0.24f, (float)Screen.height * 0.633f, (float)this.btn_button.width * ScreenConfig.proportionScreenX, (float)this.btn_button.height * ScreenConfig.proportionScreenX);
-			btn_button2Rect = new Rect((float)Screen.width * 0.24f, (float)Screen.height * 0.573f, (float)this.btn_button.width * ScreenConfig.proportionScreenX, (float)this.btn_button.height * ScreenConfig.proportionScreenX);
-			scoreTextRect = new Rect((float)Screen.width * 0.6f, (float)Screen.height * 0.46f, 150 * ScreenConfig.proportionScreenX, 50 * ScreenConfig.proportionScreenY);
+			btn_button1Rect = new Rect(Screen.width * 0.24f, Screen.height * 0.51f, this.btn_button.width * ScreenConfig.proportionScreenX, this.btn_button.height * ScreenConfig.proportionScreenX);
+			btn_button3Rect = new Rect(Screen.width * 0.24f, Screen.height * 0.633f, this.btn_button.width * ScreenConfig.proportionScreenX, this.btn_button.height * ScreenConfig.proportionScreenX);
+			btn_button2Rect = new Rect(Screen.width * 0.24f, Screen.height * 0.573f, this.btn_button.width * ScreenConfig.proportionScreenX, this.btn_button.height * ScreenConfig.proportionScreenX);
+			scoreTextRect = new Rect(Screen.width * 0.6f, Screen.height * 0.46f, 150 * ScreenConfig.proportionScreenX, 50 * ScreenConfig.proportionScreenY);
 		}
 		else
 		{
-			btn_button1Rect = new Rect((float)Screen.width * 0.19f, (float)Screen.height * 0.515f, (float)this.btn_button.width * ScreenConfig.proportionScreenX, (float)this.btn_button.height * ScreenConfig.proportionScreenX);
-			btn_button3Rect = new Rect((float)Screen.width * 0.19f, (float)Screen.height * 0.65f, (float)this.btn_button.width * ScreenConfig.proportionScreenX, (float)this.btn_button.height * ScreenConfig.proportionScreenX);
-			btn_button2Rect = new Rect((float)Screen.width * 0.19f, (float)Screen.height * 0.58f, (float)this.btn_button.width * ScreenConfig.proportionScreenX, (float)this.btn_button.height * ScreenConfig.proportionScreenX);
+			btn_button1Rect = new Rect(Screen.width * 0.19f, Screen.height * 0.515f, this.btn_button.width * ScreenConfig.proportionScreenX, this.btn_button.height * ScreenConfig.proportionScreenX);
+			btn_button3Rect = new Rect(Screen.width * 0.19f, Screen.height * 0.65f, this.btn_button.width * ScreenConfig.proportionScreenX, this.btn_button.height * ScreenConfig.proportionScreenX);
+			btn_button2Rect = new Rect(Screen.width * 0.19f, Screen.height * 0.58f, this.btn_button.width * ScreenConfig.proportionScreenX, this.btn_button.height * ScreenConfig.proportionScreenX);
 			
 		}
-		btn_okRect = new Rect((float)Screen.width * 0.18f, (float)Screen.height * 0.8f, (float)this.btn_ok.width * ScreenConfig.proportionScreenX, (float)this.btn_ok.height * ScreenConfig.proportionScreenX);
+		btn_okRect = new Rect(Screen.width * 0.18f, Screen.height * 0.8f, this.btn_ok.width * ScreenConfig.proportionScreenX, this.btn_ok.height * ScreenConfig.proportionScreenX);
 		// The no button's right edge is placed at 82% of the screen width, mirroring the ok
 		// button's left edge at 18%.
-		btn_noRect = new Rect((float)Screen.width * 0.82f - ((float)this.btn_no.width * ScreenConfig.proportionScreenX), (float)Screen.height * 0.8f, (float)this.btn_no.width * ScreenConfig.proportionScreenX, (float)this.btn_no.height * ScreenConfig.proportionScreenX);
-		this.bg_yesRect = new Rect(0f, ((float)Screen.height - ((float)this.bg_yes.height * ScreenConfig.proportionScreenX))/2, (float)this.bg_yes.width * ScreenConfig.proportionScreenX, (float)this.bg_yes.height * ScreenConfig.proportionScreenX);
-		this.btn_yesRect = new Rect((0f), (float)Screen.height * 0.58f, (float)this.btn_yes.width * ScreenConfig.proportionScreenX, (float)this.btn_yes.height * ScreenConfig.proportionScreenX);
-		this.yes_textRect = new Rect((float)Screen.width * 0.4f, (float)Screen.height * 0.445f, 100 * ScreenConfig.proportionScreenX, 50 * ScreenConfig.proportionScreenX);
+		btn_noRect = new Rect(Screen.width * 0.82f - (this.btn_no.width * ScreenConfig.proportionScreenX), Screen.height * 0.8f, this.btn_no.width * ScreenConfig.proportionScreenX, this.btn_no.height * ScreenConfig.proportionScreenX);
+		this.bg_yesRect = new Rect(0f, (Screen.height - (this.bg_yes.height * ScreenConfig.proportionScreenX))/2, this.bg_yes.width * ScreenConfig.proportionScreenX, this.bg_yes.height * ScreenConfig.proportionScreenX);
+		this.btn_yesRect = new Rect(0f, Screen.height * 0.58f, this.btn_yes.width * ScreenConfig.proportionScreenX, this.btn_yes.height * ScreenConfig.proportionScreenX);
+		this.yes_textRect = new Rect(Screen.width * 0.4f, Screen.height * 0.445f, 100 * ScreenConfig.proportionScreenX, 50 * ScreenConfig.proportionScreenX);
 		// The resting positions are saved here so that OffsetInAnimation knows where to stop
 		// sliding back in.
 		oriScorePosition = scoreTextRect.x;
 		oriOkPosition = btn_okRect.x;
-		oriBgYesPosition = ((float)Screen.width - ((float)this.bg_yes.width * ScreenConfig.proportionScreenX))/2;
-		btnYesPosition = ((float)Screen.width - ((float)this.btn_yes.width * ScreenConfig.proportionScreenX))/2;
+		oriBgYesPosition = (Screen.width - (this.bg_yes.width * ScreenConfig.proportionScreenX))/2;
+		btnYesPosition = (Screen.width - (this.btn_yes.width * ScreenConfig.proportionScreenX))/2;
 		// The slide steps are fixed once here from the first frame's deltaTime, not recomputed
 		// each frame. Each step is a tenth of the travel distance, times deltaTime * 50; at 0.02 s
 		// per frame that factor is 1, so a panel needs about ten steps.
@@ -259,8 +259,8 @@ public class ExChange : MonoBehaviour
 		// Score text and the no button slide right toward the screen's right edge. The ok button,
 		// the exchange background and the bundle buttons slide left toward x = 0, so their step is
 		// their own x divided by animFrequency.
-		this.offsetScoreX = (((float)Screen.width - this.scoreTextRect.x)/this.animFrequency) * frameSlip;
-		this.offsetNoX = (((float)Screen.width - this.btn_noRect.x)/this.animFrequency) * frameSlip;
+		this.offsetScoreX = ((Screen.width - this.scoreTextRect.x)/this.animFrequency) * frameSlip;
+		this.offsetNoX = ((Screen.width - this.btn_noRect.x)/this.animFrequency) * frameSlip;
 		this.offsetYesX = (this.btn_okRect.x/this.animFrequency) * frameSlip;
 		this.offsetBgX = (this.bg_exchangeRect.x/this.animFrequency) * frameSlip;
 		this.offsetBtnX = (this.btn_button1Rect.x/this.animFrequency) * frameSlip;

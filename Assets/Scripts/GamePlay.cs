@@ -525,7 +525,7 @@ public class GamePlay : MonoBehaviour
 
                 Vector3 v1 = mainCamera.ScreenToWorldPoint(new Vector3(oriX, leftVec.y, leftVec.z));
 
-                if (((VariableBank.Current.RemainBallCount - 1) >= 0) && (ballObjects[(VariableBank.Current.RemainBallCount - 1)] != null))
+                if (VariableBank.Current.RemainBallCount - 1 >= 0 && ballObjects[VariableBank.Current.RemainBallCount - 1] != null)
                 {
 
                     ballObjects[VariableBank.Current.RemainBallCount - 1].transform.position = v1;
@@ -605,7 +605,7 @@ public class GamePlay : MonoBehaviour
 
             ballObjects[VariableBank.Current.RemainBallCount - 1] = Instantiate(ballPre) as GameObject;
 
-            ballObjects[VariableBank.Current.RemainBallCount - 1].name = "pinball" + VariableBank.Current.RemainBallCount; ;
+            ballObjects[VariableBank.Current.RemainBallCount - 1].name = "pinball" + VariableBank.Current.RemainBallCount;
 
         }
 
@@ -620,7 +620,7 @@ public class GamePlay : MonoBehaviour
 
         // Relies on names of the form "pinball<n>" set in CreateSkeeBall, where n is the slot plus
         // one.
-        int index = (int.Parse(name.Replace("pinball", string.Empty)) - 1);
+        int index = int.Parse(name.Replace("pinball", string.Empty)) - 1;
 
         ballObjects[index].transform.rotation = Quaternion.Euler(new Vector3(0, 0, 0));
 
@@ -726,9 +726,7 @@ public class GamePlay : MonoBehaviour
 
         InitRect();
 
-        var tmpObj = GameObject.FindGameObjectWithTag("Light");
-
-        tmpObj.renderer.enabled = false;
+        GameObject.FindGameObjectWithTag("Light").renderer.enabled = false;
 
         isRecordAnim = false;
 
@@ -1205,7 +1203,7 @@ public class GamePlay : MonoBehaviour
             recordTime = Time.time;
 
         }
-        else if ((Time.time - recordTime > 1))
+        else if (Time.time - recordTime > 1)
         {
 
             isRecordAnim = true;

@@ -60,7 +60,7 @@ public class HomePage : MonoBehaviour
     void Start () 
     {
         // Keeps the screen from dimming while the menu is open.
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         InitRect();
 	}
 

@@ -3,8 +3,6 @@ using System.IO;
 using System.Net;
 using System.Threading;
 using System.Collections;
-using ICSharpCode.SharpZipLib.Zip;
-using System.Security.Cryptography;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -292,20 +290,11 @@ public class QuitPage : MonoBehaviour {
 	                                // The last Read returns 0, so the last Write writes nothing.
 	                                fs.Write(buffer, 0, length);
 	                            }
-	                            fs.Close();
-	                            
-	                            responseStream.Close();
-	                            
-	                           
-	                            fs.Dispose();
-	                            responseStream.Dispose();
 	                        }
 	                    }
 	                    
 	                    
 	                } 
-	                
-	                wReq = null;
 	                
 	                return true;
 	                

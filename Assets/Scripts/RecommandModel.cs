@@ -1,6 +1,4 @@
 using System;
-using ICSharpCode.SharpZipLib.Zip;
-using System.Security.Cryptography;
 using System.Collections.Generic;
 using UnityEngine;
 

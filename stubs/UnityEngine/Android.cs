@@ -2,7 +2,6 @@
 // and answers as the activity would, by a message to the object Config: getVersionName with
 // GetVersion(version), supportIAB with ReturnCheckIAB("false"). The store and billing answer
 // unpaid: nothing is bought, and BuyCoins and ReturnBuyCount are never sent from here.
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
