@@ -64,7 +64,7 @@ public class DataHandler
 				curNum = curNum + 1;
 				
 				string host = fileName + "_" + versionName + "_" + curNum;
-				if(!CeartToFile(host, variableBank))
+				if(!CreateToFile(host, variableBank))
 					return;
 				
 				// Overwriting the previous newest with the new data leaves two copies of the
@@ -88,7 +88,7 @@ public class DataHandler
 				// The counter restarts at 1 under a new version name, because the version parts
 				// decide its order.
 				string host = fileName + "_" + versionName + "_" + 1;
-				if(!CeartToFile(host, variableBank))
+				if(!CreateToFile(host, variableBank))
 					return;
 				DeleteToFile(fileLocation + "/" + fileName + "_" + versionNumList[versionNumList.Count - 2]);
 			}
@@ -99,7 +99,7 @@ public class DataHandler
 			// On the first save the same file is copied to counters 1 to 3, so later loads always
 			// find four files.
 			string host = fileName + "_" + versionName + "_" + 0;
-			if(!CeartToFile(host, variableBank))
+			if(!CreateToFile(host, variableBank))
 				return;
 			
 			FileInfo fileInfo = new FileInfo (fileLocation + "/" + host);
@@ -121,15 +121,15 @@ public class DataHandler
 	/// Serializes to XML, then scrambles the file in place. Errors are only logged; on one the plain
 	/// copies are removed and false is returned, so the saved .zip files stay as they were.
 	/// </summary>
-	private bool CeartToFile (string realyFileName, VariableBank variableBank)
+	private bool CreateToFile (string realFileName, VariableBank variableBank)
 	{
 		StreamWriter writer = null;
 		try {
-			using (writer = new StreamWriter (fileLocation + "/" + realyFileName, false)) {
+			using (writer = new StreamWriter (fileLocation + "/" + realFileName, false)) {
 				XmlSerializer serializer = new XmlSerializer (typeof(VariableBank));
 				serializer.Serialize (writer, variableBank);
 			}
-			EncryptionToFile(fileLocation + "/" + realyFileName);
+			EncryptionToFile(fileLocation + "/" + realFileName);
 			return true;
 		} catch (Exception ex) {
 			Debug.Log (ex.StackTrace);			
@@ -192,13 +192,13 @@ public class DataHandler
 	/// <summary>
 	/// Removes both the plain file and its .zip twin. Files that are missing are ignored.
 	/// </summary>
-	private void DeleteToFile(string versionName)
+	private void DeleteToFile(string path)
 	{
-		FileInfo fileInfo1 = new FileInfo (versionName);
+		FileInfo fileInfo1 = new FileInfo (path);
 		if(fileInfo1.Exists)
 			fileInfo1.Delete();
 		
-		FileInfo fileInfo2 = new FileInfo (versionName + ".zip");
+		FileInfo fileInfo2 = new FileInfo (path + ".zip");
 		if(fileInfo2.Exists)
 			fileInfo2.Delete();
 	}
@@ -322,23 +322,23 @@ public class DataHandler
 	/// </summary>
 	private string VersionNameHandler(string versionName)
 	{
-		string newVsionName = string.Empty;
+		string newVersionName = string.Empty;
 		if(versionName.Length == 1)
 		{
-			newVsionName = versionName + ".0.0";
+			newVersionName = versionName + ".0.0";
 		}
 		
 		else
 		{
 			string[] tempStr = versionName.Split(new Char[]{'.'});
 			if(tempStr.Length == 2)
-				newVsionName = versionName + ".0";
+				newVersionName = versionName + ".0";
 			else if(tempStr.Length == 3)
-				newVsionName = versionName;
+				newVersionName = versionName;
 		}
 		
-		newVsionName = newVsionName.Replace(".", "_");
-		return newVsionName;
+		newVersionName = newVersionName.Replace(".", "_");
+		return newVersionName;
 	}
 	
 	#endregion
@@ -373,40 +373,40 @@ public class DataHandler
 					
 			}
 			
-			string[] maxNum1,maxNum2;
+			string[] minNum1,minNum2;
 			// Takes the smaller of each pair and then the smaller of those two, which is the
 			// oldest.
 			if(CompareArrays(allFileVersions[0],allFileVersions[1]))
-				maxNum1 = allFileVersions[0];
+				minNum1 = allFileVersions[0];
 			else
-				maxNum1 = allFileVersions[1];
+				minNum1 = allFileVersions[1];
 			
 			if(CompareArrays(allFileVersions[2],allFileVersions[3]))
-				maxNum2 = allFileVersions[2];
+				minNum2 = allFileVersions[2];
 			else
-				maxNum2 = allFileVersions[3];
+				minNum2 = allFileVersions[3];
 			
-			if(CompareArrays(maxNum1,maxNum2))
+			if(CompareArrays(minNum1,minNum2))
 			{
-				versionNumList.Add(fileNameDic[maxNum1]);
-				allFileVersions.Remove(maxNum1);
+				versionNumList.Add(fileNameDic[minNum1]);
+				allFileVersions.Remove(minNum1);
 			}
 			else
 			{
-				versionNumList.Add(fileNameDic[maxNum2]);
-				allFileVersions.Remove(maxNum2);
+				versionNumList.Add(fileNameDic[minNum2]);
+				allFileVersions.Remove(minNum2);
 			}
 			
 			
 			if(CompareArrays(allFileVersions[0],allFileVersions[1]))
-				maxNum1 = allFileVersions[0];
+				minNum1 = allFileVersions[0];
 			else
-				maxNum1 = allFileVersions[1];
+				minNum1 = allFileVersions[1];
 			
-			if(CompareArrays(maxNum1,allFileVersions[2]))
+			if(CompareArrays(minNum1,allFileVersions[2]))
 			{
-				versionNumList.Add(fileNameDic[maxNum1]);
-				allFileVersions.Remove(maxNum1);
+				versionNumList.Add(fileNameDic[minNum1]);
+				allFileVersions.Remove(minNum1);
 			}
 			else
 			{

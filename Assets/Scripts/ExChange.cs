@@ -19,7 +19,7 @@ public class ExChange : MonoBehaviour
 	public Texture2D btn_ok;
 	public Texture2D btn_sorry;
 	public Texture2D btn_yes;
-	private Rect backgroudRect;
+	private Rect backgroundRect;
 	private Rect bg_exchangeRect;
 	private Rect bg_sorryRect;
 	private Rect bg_yesRect;
@@ -46,7 +46,7 @@ public class ExChange : MonoBehaviour
 	private float offsetScoreX;
 	private float offsetNoX;
 	private float offsetBgX;
-	private float offsetYesX;
+	private float offsetOkX;
 	private float offsetBtnX;
 	private float offsetBgYesX;
 	private float offsetBtnYesX;
@@ -85,7 +85,7 @@ public class ExChange : MonoBehaviour
 			// art. Both flags are cleared together whenever the panel is dismissed.
 			if (this.isTip) {
 				this.OffsetOutAnimation();
-				GUI.DrawTexture(this.backgroudRect, this.background);
+				GUI.DrawTexture(this.backgroundRect, this.background);
 				if (this.isYes == false) {
 					GUI.DrawTexture(this.bg_yesRect, this.bg_sorry);
 					if (GUI.Button(this.btn_yesRect, string.Empty, this.btn_yesStyle)) {
@@ -110,7 +110,7 @@ public class ExChange : MonoBehaviour
 				GUI.Label(scoreTextRect, VariableBank.Current.TotalTickets.ToString(), scoreTextStyle);
 			} else {
 				this.OffsetInAnimation();
-				GUI.DrawTexture(this.backgroudRect, this.background);
+				GUI.DrawTexture(this.backgroundRect, this.background);
 				GUI.DrawTexture(this.bg_exchangeRect, this.bg_exchange);
 				
 				GUI.Label(scoreTextRect, VariableBank.Current.TotalTickets.ToString(), scoreTextStyle);
@@ -202,7 +202,7 @@ public class ExChange : MonoBehaviour
 	private void InitRect ()
 	{
 		ScreenConfig.getScreenScale();
-		this.backgroudRect = new Rect(0f, 0f, Screen.width, Screen.height);
+		this.backgroundRect = new Rect(0f, 0f, Screen.width, Screen.height);
 		// The exchange background is centred on the screen and scaled by proportionScreenX on both
 		// axes, which keeps its aspect ratio.
 		this.bg_exchangeRect = new Rect((Screen.width - (this.bg_exchange.width* ScreenConfig.proportionScreenX))/2, (Screen.height - (this.bg_exchange.height * ScreenConfig.proportionScreenX))/2, this.bg_exchange.width * ScreenConfig.proportionScreenX, this.bg_exchange.height*ScreenConfig.proportionScreenX);
@@ -255,17 +255,17 @@ public class ExChange : MonoBehaviour
 		// The slide steps are fixed once here from the first frame's deltaTime, not recomputed
 		// each frame. Each step is a tenth of the travel distance, times deltaTime * 50; at 0.02 s
 		// per frame that factor is 1, so a panel needs about ten steps.
-		float frameSlip = Time.deltaTime * 50;
+		float frameFactor = Time.deltaTime * 50;
 		// Score text and the no button slide right toward the screen's right edge. The ok button,
 		// the exchange background and the bundle buttons slide left toward x = 0, so their step is
 		// their own x divided by animFrequency.
-		this.offsetScoreX = ((Screen.width - this.scoreTextRect.x)/this.animFrequency) * frameSlip;
-		this.offsetNoX = ((Screen.width - this.btn_noRect.x)/this.animFrequency) * frameSlip;
-		this.offsetYesX = (this.btn_okRect.x/this.animFrequency) * frameSlip;
-		this.offsetBgX = (this.bg_exchangeRect.x/this.animFrequency) * frameSlip;
-		this.offsetBtnX = (this.btn_button1Rect.x/this.animFrequency) * frameSlip;
-		this.offsetBgYesX = (this.oriBgYesPosition/this.animFrequency) * frameSlip;
-		this.offsetBtnYesX = (this.btnYesPosition/this.animFrequency) * frameSlip;
+		this.offsetScoreX = ((Screen.width - this.scoreTextRect.x)/this.animFrequency) * frameFactor;
+		this.offsetNoX = ((Screen.width - this.btn_noRect.x)/this.animFrequency) * frameFactor;
+		this.offsetOkX = (this.btn_okRect.x/this.animFrequency) * frameFactor;
+		this.offsetBgX = (this.bg_exchangeRect.x/this.animFrequency) * frameFactor;
+		this.offsetBtnX = (this.btn_button1Rect.x/this.animFrequency) * frameFactor;
+		this.offsetBgYesX = (this.oriBgYesPosition/this.animFrequency) * frameFactor;
+		this.offsetBtnYesX = (this.btnYesPosition/this.animFrequency) * frameFactor;
 	}
 	private void OffsetOutAnimation()
 	{
@@ -278,7 +278,7 @@ public class ExChange : MonoBehaviour
 			animTime = Time.time;
 		}
 		if (Time.time - animTime2 > Config.sliderAnimationTime && btn_okRect.x + btn_okRect.width > 0f) {
-			btn_okRect.Set(btn_okRect.x - offsetYesX, btn_okRect.y, btn_okRect.width, btn_okRect.height);
+			btn_okRect.Set(btn_okRect.x - offsetOkX, btn_okRect.y, btn_okRect.width, btn_okRect.height);
 			bg_exchangeRect.Set(bg_exchangeRect.x - offsetBgX, bg_exchangeRect.y, bg_exchangeRect.width, bg_exchangeRect.height);
 			btn_button1Rect.Set(btn_button1Rect.x - offsetBtnX, btn_button1Rect.y, btn_button1Rect.width, btn_button1Rect.height);
 			btn_button2Rect.Set(btn_button2Rect.x - offsetBtnX, btn_button2Rect.y, btn_button2Rect.width, btn_button2Rect.height);
@@ -309,7 +309,7 @@ public class ExChange : MonoBehaviour
 		// The positions are compared as ints so that float drift from repeated add and subtract
 		// still ends the slide. The last step may overshoot oriOkPosition by up to one offset.
 		if (Time.time - animTime4 > Config.sliderAnimationTime && (int)btn_okRect.x < (int)oriOkPosition) {
-			btn_okRect.Set(btn_okRect.x + offsetYesX, btn_okRect.y, btn_okRect.width, btn_okRect.height);
+			btn_okRect.Set(btn_okRect.x + offsetOkX, btn_okRect.y, btn_okRect.width, btn_okRect.height);
 			bg_exchangeRect.Set(bg_exchangeRect.x + offsetBgX, bg_exchangeRect.y, bg_exchangeRect.width, bg_exchangeRect.height);
 			btn_button1Rect.Set(btn_button1Rect.x + offsetBtnX, btn_button1Rect.y, btn_button1Rect.width, btn_button1Rect.height);
 			btn_button2Rect.Set(btn_button2Rect.x + offsetBtnX, btn_button2Rect.y, btn_button2Rect.width, btn_button2Rect.height);

@@ -173,7 +173,7 @@ public class GamePlay : MonoBehaviour
 
     private float progressOffset = 0f;
 
-    private bool isTikectAudio = true;
+    private bool isTicketAudio = true;
 
     private bool isProgressAudio = true;
 
@@ -183,15 +183,14 @@ public class GamePlay : MonoBehaviour
 
     private GameObject[] ballObjects = new GameObject[Config.OnceGameBallsCount];
 
-    public class AscComparer : IComparer<UserData>
+    public class DescComparer : IComparer<UserData>
     {
 
         public int Compare(UserData x, UserData y)
         {
 
-            // Sorts in descending order of score despite the class name: y is compared to x, so
-            // the highest score ends up at index 0, which the new-record check and the top-ten
-            // trim rely on.
+            // Sorts in descending order of score: y is compared to x, so the highest score ends up
+            // at index 0, which the new-record check and the top-ten trim rely on.
             return y.score.CompareTo(x.score);
 
         }
@@ -273,7 +272,7 @@ public class GamePlay : MonoBehaviour
                     Config.ScreenMode = Config.GameOverMode;
 
                     // ticketTime is refreshed after every dispensing step, so this throttles
-                    // GenerateTiket to at most one step per frame past that small gap;
+                    // GenerateTicket to at most one step per frame past that small gap;
                     // isTicketOver stops it after TicketRecord.
                     if (Time.time - ticketTime > 0.001f && isTicketOver)
                     {
@@ -287,7 +286,7 @@ public class GamePlay : MonoBehaviour
 
                         }
 
-                        GenerateTiket();
+                        GenerateTicket();
 
                     }
 
@@ -736,15 +735,15 @@ public class GamePlay : MonoBehaviour
 
     }
 
-    private void GenerateTiket()
+    private void GenerateTicket()
     {
 
-        if (isTikectAudio)
+        if (isTicketAudio)
         {
 
             GameObject.Find("Audio").SendMessage("PlayAudio", AudioManager.audio_tupiao);
 
-            isTikectAudio = false;
+            isTicketAudio = false;
 
         }
 
@@ -851,9 +850,9 @@ public class GamePlay : MonoBehaviour
         if (isTicketOver)
         {
 
-            DestoryBalls();
+            DestroyBalls();
 
-            isTikectAudio = true;
+            isTicketAudio = true;
 
             // beijing audio
             GameObject.Find("Audio").SendMessage("StopAudio");
@@ -1191,13 +1190,13 @@ public class GamePlay : MonoBehaviour
         // The banner slides in from off-screen left in 30 steps of at least 5 milliseconds,
         // reaching the centre after about 30 frames, holds for 1 second, then slides off to the
         // right in another 30 steps.
-        float offset2 = (oriNewRecordPosition + newRecordTexture.width * ScreenConfig.proportionScreenX) / 30;
+        float offsetIn = (oriNewRecordPosition + newRecordTexture.width * ScreenConfig.proportionScreenX) / 30;
 
         if (Time.time - recordTime > 0.005 &&
             newRecordRect.x < (oriNewRecordPosition - 0.1))
         {
 
-            newRecordRect.Set(newRecordRect.x + offset2, newRecordRect.y,
+            newRecordRect.Set(newRecordRect.x + offsetIn, newRecordRect.y,
                               newRecordRect.width, newRecordRect.height);
 
             recordTime = Time.time;
@@ -1213,13 +1212,13 @@ public class GamePlay : MonoBehaviour
         if (isRecordAnim)
         {
 
-            float offset3 = (Screen.width - oriNewRecordPosition) / 30;
+            float offsetOut = (Screen.width - oriNewRecordPosition) / 30;
 
             if (Time.time - recordTime > 0.005 &&
                 newRecordRect.x < Screen.width)
             {
 
-                newRecordRect.Set(newRecordRect.x + offset3, newRecordRect.y,
+                newRecordRect.Set(newRecordRect.x + offsetOut, newRecordRect.y,
                                   newRecordRect.width, newRecordRect.height);
 
                 recordTime = Time.time;
@@ -1316,7 +1315,7 @@ public class GamePlay : MonoBehaviour
 
     }
 
-    private void DestoryBalls()
+    private void DestroyBalls()
     {
 
         GameObject[] balls = GameObject.FindGameObjectsWithTag("ball");
@@ -1462,16 +1461,16 @@ public class GamePlay : MonoBehaviour
         // add a new user
         VariableBank.Current.RankList.Add(userData);
 
-        asc();
+        SortRankList();
 
     }
 
-    public void asc()
+    public void SortRankList()
     {
 
-        AscComparer asc = new AscComparer();
+        DescComparer comparer = new DescComparer();
 
-        VariableBank.Current.RankList.Sort(asc);
+        VariableBank.Current.RankList.Sort(comparer);
 
         // Keeps only the top ten after sorting best-first.
         if (VariableBank.Current.RankList.Count > 10)

@@ -26,7 +26,7 @@ public class Hole1 : MonoBehaviour {
 				Handheld.Vibrate();
 			}
 			if (VariableBank.Current.IsParticle) {
-				Vector3 holePositionArray = Config.HolePositionArrays[VariableBank.Current.BonusHole - 1];
+				Vector3 holePosition = Config.HolePositionArrays[VariableBank.Current.BonusHole - 1];
 				ps.startSpeed = 32f;
 				if (VariableBank.Current.RemainBallCount == 0) {
 					ps.transform.position = Config.particleSystemNearPosition;
@@ -36,9 +36,9 @@ public class Hole1 : MonoBehaviour {
 					// hole at x 4, z 10 and the particle system at z 0, x1 is -4, z1 is -30, z2 is
 					// -10, and x2 is about -1.33. If z1 is 0, the division gives an infinite or
 					// NaN float.
-					float x1 = mCamera.transform.position.x - holePositionArray.x;
-					float z1 = mCamera.transform.position.z - holePositionArray.z;
-					float z2 = ps.transform.position.z - holePositionArray.z;
+					float x1 = mCamera.transform.position.x - holePosition.x;
+					float z1 = mCamera.transform.position.z - holePosition.z;
+					float z2 = ps.transform.position.z - holePosition.z;
 					float x2 = x1 * z2 / z1;
 					//position fix
 					ps.transform.position = new Vector3(-x2 + 6f, mCamera.transform.position.y, ps.transform.position.z);
@@ -46,12 +46,12 @@ public class Hole1 : MonoBehaviour {
 				else {
 					ps.transform.position = Config.particleSystemSourcePosition;
 					ps.transform.rotation = Config.particleSystemSourceRotation;
-					float x1 = mCamera.transform.position.x - holePositionArray.x;
-					float z1 = mCamera.transform.position.z - holePositionArray.z;
-					float z2 = ps.transform.position.z - holePositionArray.z;
+					float x1 = mCamera.transform.position.x - holePosition.x;
+					float z1 = mCamera.transform.position.z - holePosition.z;
+					float z2 = ps.transform.position.z - holePosition.z;
 					float x2 = x1 * z2 / z1;
 					//position fix
-					ps.transform.position = new Vector3(holePositionArray.x + x2, mCamera.transform.position.y - 7f, ps.transform.position.z);
+					ps.transform.position = new Vector3(holePosition.x + x2, mCamera.transform.position.y - 7f, ps.transform.position.z);
 				}
 				ps.playbackSpeed = 1.5f;
 				ps.Play ();

@@ -24,14 +24,14 @@ public class Hole3 : MonoBehaviour {
 				Handheld.Vibrate ();
 			}
 			if(VariableBank.Current.IsParticle) {
-				Vector3 holePositionArray = Config.HolePositionArrays[VariableBank.Current.BonusHole - 1];
+				Vector3 holePosition = Config.HolePositionArrays[VariableBank.Current.BonusHole - 1];
 				ps.startSpeed = 32f;
 					if (VariableBank.Current.RemainBallCount == 0) {
 					ps.transform.position = Config.particleSystemNearPosition;
 					ps.transform.rotation = Config.particleSystemNearRotation;
-					float x1 =  mCamera.transform.position.x - holePositionArray.x;
-					float z1 = mCamera.transform.position.z - holePositionArray.z;
-					float z2 = ps.transform.position.z - holePositionArray.z;
+					float x1 =  mCamera.transform.position.x - holePosition.x;
+					float z1 = mCamera.transform.position.z - holePosition.z;
+					float z2 = ps.transform.position.z - holePosition.z;
 					// Projects the camera-to-hole line onto the particle z plane. For example, x1
 					// = 2, z1 = -20 and z2 = -10 give x2 = 1.
 					float x2 = x1 * z2 / z1;
@@ -43,12 +43,12 @@ public class Hole3 : MonoBehaviour {
 				else {
 					ps.transform.position = Config.particleSystemSourcePosition;
 					ps.transform.rotation = Config.particleSystemSourceRotation;
-					float x1 = mCamera.transform.position.x - holePositionArray.x;
-					float z1 = mCamera.transform.position.z - holePositionArray.z;
-					float z2 = ps.transform.position.z - holePositionArray.z;
+					float x1 = mCamera.transform.position.x - holePosition.x;
+					float z1 = mCamera.transform.position.z - holePosition.z;
+					float z2 = ps.transform.position.z - holePosition.z;
 					float x2 = x1 * z2 / z1;
 					//position fix
-					ps.transform.position = new Vector3(holePositionArray.x + x2, mCamera.transform.position.y - 7f, ps.transform.position.z);
+					ps.transform.position = new Vector3(holePosition.x + x2, mCamera.transform.position.y - 7f, ps.transform.position.z);
 				}
 				ps.playbackSpeed = 1.5f;
 				ps.Play ();

@@ -25,14 +25,14 @@ public class Hole5 : MonoBehaviour {
 				Handheld.Vibrate ();
 			}
 			if(VariableBank.Current.IsParticle) {
-				Vector3 holePositionArray = Config.HolePositionArrays[VariableBank.Current.BonusHole - 1];
+				Vector3 holePosition = Config.HolePositionArrays[VariableBank.Current.BonusHole - 1];
 				ps.startSpeed = 32f;
 				if (VariableBank.Current.RemainBallCount == 0) {
 					ps.transform.position = Config.particleSystemNearPosition;
 					ps.transform.rotation = Config.particleSystemNearRotation;
-					float x1 = mCamera.transform.position.x - holePositionArray.x;
-					float z1 = mCamera.transform.position.z - holePositionArray.z;
-					float z2 = ps.transform.position.z - holePositionArray.z;
+					float x1 = mCamera.transform.position.x - holePosition.x;
+					float z1 = mCamera.transform.position.z - holePosition.z;
+					float z2 = ps.transform.position.z - holePosition.z;
 					// Example: x1 = -3, z1 = -15 and z2 = -5 give x2 = -1, so the effect is placed
 					// at x = 1.
 					float x2 = x1 * z2 / z1;
@@ -44,12 +44,12 @@ public class Hole5 : MonoBehaviour {
 				else {
 					ps.transform.position = Config.particleSystemSourcePosition;
 					ps.transform.rotation = Config.particleSystemSourceRotation;
-					float x1 = mCamera.transform.position.x - holePositionArray.x;
-					float z1 = mCamera.transform.position.z - holePositionArray.z;
-					float z2 = ps.transform.position.z - holePositionArray.z;
+					float x1 = mCamera.transform.position.x - holePosition.x;
+					float z1 = mCamera.transform.position.z - holePosition.z;
+					float z2 = ps.transform.position.z - holePosition.z;
 					float x2 = x1 * z2 / z1;
 					//position fix
-					ps.transform.position = new Vector3(holePositionArray.x + x2, mCamera.transform.position.y - 12f, ps.transform.position.z);
+					ps.transform.position = new Vector3(holePosition.x + x2, mCamera.transform.position.y - 12f, ps.transform.position.z);
 				}
 				ps.playbackSpeed = 1.5f;
 				ps.Play ();

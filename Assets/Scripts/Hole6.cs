@@ -25,14 +25,14 @@ public class Hole6 : MonoBehaviour {
 				Handheld.Vibrate ();
 			}
 			if(VariableBank.Current.IsParticle) {
-				Vector3 holePositionArray = Config.HolePositionArrays[VariableBank.Current.BonusHole - 1];
+				Vector3 holePosition = Config.HolePositionArrays[VariableBank.Current.BonusHole - 1];
 				ps.startSpeed = 32f;
 				if (VariableBank.Current.RemainBallCount == 0) {
 					ps.transform.position = Config.particleSystemNearPosition;
 					ps.transform.rotation = Config.particleSystemNearRotation;
-					float x1 = mCamera.transform.position.x - holePositionArray.x;
-					float z1 = mCamera.transform.position.z - holePositionArray.z;
-					float z2 = ps.transform.position.z - holePositionArray.z;
+					float x1 = mCamera.transform.position.x - holePosition.x;
+					float z1 = mCamera.transform.position.z - holePosition.z;
+					float z2 = ps.transform.position.z - holePosition.z;
 					// Same projection as the other holes. It divides by the camera-to-hole z
 					// distance.
 					float x2 = x1 * z2 / z1;
@@ -44,12 +44,12 @@ public class Hole6 : MonoBehaviour {
 				else {
 					ps.transform.position = Config.particleSystemSourcePosition;
 					ps.transform.rotation = Config.particleSystemSourceRotation;
-					float x1 = mCamera.transform.position.x - holePositionArray.x;
-					float z1 = mCamera.transform.position.z - holePositionArray.z;
-					float z2 = ps.transform.position.z - holePositionArray.z;
+					float x1 = mCamera.transform.position.x - holePosition.x;
+					float z1 = mCamera.transform.position.z - holePosition.z;
+					float z2 = ps.transform.position.z - holePosition.z;
 					float x2 = x1 * z2 / z1;
 					//position fix
-					ps.transform.position = new Vector3(holePositionArray.x + x2, mCamera.transform.position.y - 12f, ps.transform.position.z);
+					ps.transform.position = new Vector3(holePosition.x + x2, mCamera.transform.position.y - 12f, ps.transform.position.z);
 					//parameter fix
 					ps.startSpeed = 37f;
 				}

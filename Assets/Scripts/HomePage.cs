@@ -55,7 +55,7 @@ public class HomePage : MonoBehaviour
     private float oriPositionExchangeX;
     private float oriPositionRateUsX;
     private float oriPositionMelrarelX;
-    private float oriPositionContacUsX;
+    private float oriPositionContactUsX;
 
     void Start () 
     {
@@ -91,14 +91,14 @@ public class HomePage : MonoBehaviour
         // button, and more-games is centred on its mirror point on the right. Both use the exchange
         // button's width, so swapping that texture shifts them as well.
         oriPositionRateUsX = (Screen.width - ticketsExchangeBtnTexture.width * ScreenConfig.proportionScreenX) / 4 - (rateUsTexture.width * ScreenConfig.proportionScreenX / 2);
-        oriPositionContacUsX = Screen.width - contactUsTexture.width * ScreenConfig.proportionScreenX;
+        oriPositionContactUsX = Screen.width - contactUsTexture.width * ScreenConfig.proportionScreenX;
         oriPositionMelrarelX = Screen.width - (Screen.width - ticketsExchangeBtnTexture.width * ScreenConfig.proportionScreenX) / 4 - (melrarelTexture.width * ScreenConfig.proportionScreenX / 2);
 
         backgroundRect = new Rect(0, 0, Screen.width, Screen.height);
         // Heights are scaled by proportionScreenX to keep the textures' aspect ratio. Only the
         // offline background and the version label use proportionScreenY.
         titleRect = new Rect(0, 0, Screen.width, titleTexture.height * ScreenConfig.proportionScreenX);
-        contactUsRect = new Rect(oriPositionContacUsX, 0, contactUsTexture.width * ScreenConfig.proportionScreenX,
+        contactUsRect = new Rect(oriPositionContactUsX, 0, contactUsTexture.width * ScreenConfig.proportionScreenX,
             contactUsTexture.height * ScreenConfig.proportionScreenX);
         playRect = new Rect(oriPositionPlayX, (Screen.height - playTexture.height * ScreenConfig.proportionScreenX) / 2,
             playTexture.width * ScreenConfig.proportionScreenX, playTexture.height * ScreenConfig.proportionScreenX);
@@ -170,13 +170,13 @@ public class HomePage : MonoBehaviour
         // The contact-us and more-games buttons use a factor ten times smaller, so they move a
         // tenth as far per step. With deltaTime 0.02 and a start x of 600 that is 600 / 10 * 0.2 =
         // 12 px per step.
-        float fastDeltaticksTime = Time.deltaTime * 10;
+        float slowDeltaTicksTime = Time.deltaTime * 10;
 
         offsetPlayX = oriPositionPlayX / animFrequency * deltaTicksTime;
         offsetBuyTokensX = oriPositionBuyTokensX / animFrequency * deltaTicksTime;
         offsetExchangeX = oriPositionExchangeX / animFrequency * deltaTicksTime;
-        offsetContactUsX = oriPositionContacUsX / animFrequency * fastDeltaticksTime;
-        offsetMelrarelX = oriPositionMelrarelX / animFrequency * fastDeltaticksTime;
+        offsetContactUsX = oriPositionContactUsX / animFrequency * slowDeltaTicksTime;
+        offsetMelrarelX = oriPositionMelrarelX / animFrequency * slowDeltaTicksTime;
     }
 
     void OnGUI()
@@ -338,7 +338,7 @@ public class HomePage : MonoBehaviour
         // The slide-in ends once contact-us is at or left of its start x. More-games moves the
         // same number of steps, so it only returns to its own start if both offsets divide evenly
         // the same way.
-        if (Time.time - animTime2 > Config.sliderAnimationTime && contactUsRect.x > oriPositionContacUsX)
+        if (Time.time - animTime2 > Config.sliderAnimationTime && contactUsRect.x > oriPositionContactUsX)
         {
             contactUsRect.Set(contactUsRect.x - offsetContactUsX, contactUsRect.y, contactUsRect.width, contactUsRect.height);
             melrarelRect.Set(melrarelRect.x - offsetMelrarelX, melrarelRect.y, melrarelRect.width, melrarelRect.height);

@@ -58,7 +58,7 @@ public class Menu : MonoBehaviour
     private float animTime2;
     private float animFrequency = 10;
 
-    private float oriPalyPosition;
+    private float oriPlayPosition;
     private float oriSettingPosition;
     private float oriHighScorePosition;
     private float oriBuyPosition;
@@ -175,14 +175,14 @@ public class Menu : MonoBehaviour
                 // Ranking is sent as "score,name#" per entry, e.g. two entries give "120,A#95,B#";
                 // an empty list sends an empty string. Names containing ',' or '#' would break
                 // this format.
-                string tempValue = string.Empty;
+                string rankList = string.Empty;
                 foreach (UserData u in VariableBank.Current.RankList)
                 {
-                    tempValue += u.score + "," + u.name + "#";
+                    rankList += u.score + "," + u.name + "#";
                 }
                 AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
                 AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-                jo.Call("startActivity0", tempValue);
+                jo.Call("startActivity0", rankList);
             }
             if (GUI.Button(shoppingCartRect, string.Empty, shoppingCartStyle))
             {
@@ -234,7 +234,7 @@ public class Menu : MonoBehaviour
         
         // Start x positions recorded so the slide-back knows where to stop and each button's step
         // can be proportional to its distance.
-        oriPalyPosition = Screen.width - (Screen.width * 2 / 3 - playBtn.width * ScreenConfig.proportionScreenX / 3);
+        oriPlayPosition = Screen.width - (Screen.width * 2 / 3 - playBtn.width * ScreenConfig.proportionScreenX / 3);
         oriSettingPosition = Screen.width / 2 + buyBtn.width * ScreenConfig.proportionScreenX * 0.2f;
         oriHighScorePosition = Screen.width / 2 + buyBtn.width * ScreenConfig.proportionScreenX * 1.7f;
         oriBuyPosition = Screen.width / 2 - buyBtn.width * ScreenConfig.proportionScreenX * 2.8f;
@@ -314,12 +314,12 @@ public class Menu : MonoBehaviour
         
         // The step size uses the deltaTime of the Start frame, so slide speed depends on that one
         // frame's timing.
-        float sencond = Time.deltaTime * 50;
+        float frameFactor = Time.deltaTime * 50;
         // Each button moves one tenth of its start x per step (scaled by the frame factor), so all
         // arrive in roughly the same number of steps.
-        offsetPlayX = oriPalyPosition / animFrequency * sencond;
-        offsetSettingX = oriSettingPosition / animFrequency * sencond;
-        offsetHighScoreX = oriHighScorePosition / animFrequency * sencond;
+        offsetPlayX = oriPlayPosition / animFrequency * frameFactor;
+        offsetSettingX = oriSettingPosition / animFrequency * frameFactor;
+        offsetHighScoreX = oriHighScorePosition / animFrequency * frameFactor;
     }
 
     //动画离开

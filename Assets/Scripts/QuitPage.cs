@@ -23,7 +23,7 @@ public class QuitPage : MonoBehaviour {
 	private Rect imageThumbRect;
 	private Rect tryRect;
 	private Rect exitRect;
-	private Rect cannelRect;
+	private Rect cancelRect;
 	
 	public GUIStyle recommandIconStyle;
 	public GUIStyle tryBtnStyle;
@@ -101,7 +101,7 @@ public class QuitPage : MonoBehaviour {
 		// of 800 and a button height of 80 give y = 480 + 60 - 5 = 535.
 		tryRect = new Rect(Screen.width/8,Screen.height * 3 /5 + tryBtn_Height * 3 /4-5,tryBtn_Width,tryBtn_Height);
 		exitRect = new Rect(Screen.width / 2 - exitBtn_Width/2,Screen.height * 3 /5 + tryBtn_Height * 3 /4-5,exitBtn_Width,exitBtn_Height);
-		cannelRect = new Rect(Screen.width * 7 / 8 - cancelBtn_Width,Screen.height * 3 /5 + tryBtn_Height * 3 /4-5,cancelBtn_Width,cancelBtn_Height);
+		cancelRect = new Rect(Screen.width * 7 / 8 - cancelBtn_Width,Screen.height * 3 /5 + tryBtn_Height * 3 /4-5,cancelBtn_Width,cancelBtn_Height);
 		
 		
 		imageThumbRect = new Rect(Screen.width/8+6,Screen.height/2 - image_Height/2,image_Width,image_Height);
@@ -150,7 +150,7 @@ public class QuitPage : MonoBehaviour {
     			Application.Quit();
 			}
 			
-			if(GUI.Button(cannelRect,string.Empty,cannelBtnStyle)){
+			if(GUI.Button(cancelRect,string.Empty,cannelBtnStyle)){
 				Config.ScreenMode =Config.HomePageMode;
 			}
 			
@@ -243,11 +243,11 @@ public class QuitPage : MonoBehaviour {
 	}
 	
 	
-	Texture2D LoadLocalRGBA32Image(string file, int width ,int hight)
+	Texture2D LoadLocalRGBA32Image(string file, int width ,int height)
     {   
     		try{
 	            byte[] readBinary = File.ReadAllBytes(file);
-	            Texture2D tex = new Texture2D(width, hight, TextureFormat.RGBA32, false);
+	            Texture2D tex = new Texture2D(width, height, TextureFormat.RGBA32, false);
 	            // LoadImage resizes the texture to the image's own size, so width and height only
 	            // set the initial size.
 	            tex.LoadImage(readBinary);

@@ -32,8 +32,8 @@ public class Rate : MonoBehaviour {
 	
 	
 	float oriPositionBgX;
-	float oriPositionBtnYesX;
-	float oriPostionBtnNoX;
+	float oriPositionBtnOkX;
+	float oriPositionBtnNoX;
 	
 	bool isFirst;
 	// Use this for initialization
@@ -75,14 +75,14 @@ public class Rate : MonoBehaviour {
 		btn_noRect = new Rect(Screen.width ,Screen.height * 0.62f,btn_noTexture.width*ScreenConfig.proportionScreenX,btn_noTexture.height*ScreenConfig.proportionScreenX);
 		
 		oriPositionBgX = (Screen.width - bg_rateusTexture.width*ScreenConfig.proportionScreenX)/2;
-		oriPositionBtnYesX = Screen.width * 0.2f;
-		oriPostionBtnNoX = Screen.width * 0.7f;
+		oriPositionBtnOkX = Screen.width * 0.2f;
+		oriPositionBtnNoX = Screen.width * 0.7f;
 		
 		// Each step is half the target x. For example, a target of 200 from a start of -400 takes
 		// six steps of 100.
 		offsetBgrateusX = oriPositionBgX/8 *4;
-		offsetBtnOkX = oriPositionBtnYesX/animFrequency * 3;
-		offsetBtnNoX = (Screen.width - oriPostionBtnNoX)/30 * 4;
+		offsetBtnOkX = oriPositionBtnOkX/animFrequency * 3;
+		offsetBtnNoX = (Screen.width - oriPositionBtnNoX)/30 * 4;
 	}
 	
 	/// <summary>
@@ -97,18 +97,18 @@ public class Rate : MonoBehaviour {
 		}
 		
 		if(Screen.width == 800 || Screen.width == 720){
-			if((Time.time - animTime2)>Config.sliderAnimationTime && (int)btn_okRect.x <(int)oriPositionBtnYesX){
+			if((Time.time - animTime2)>Config.sliderAnimationTime && (int)btn_okRect.x <(int)oriPositionBtnOkX){
 				btn_okRect.Set(btn_okRect.x + offsetBtnOkX,btn_okRect.y,btn_okRect.width,btn_okRect.height);
 				animTime2 = Time.time;
 			}
 		}else{
 			// On other widths the button stops before a step would pass its target.
-			if((Time.time - animTime2)>Config.sliderAnimationTime && (int)btn_okRect.x + offsetBtnOkX < (int)oriPositionBtnYesX){
+			if((Time.time - animTime2)>Config.sliderAnimationTime && (int)btn_okRect.x + offsetBtnOkX < (int)oriPositionBtnOkX){
 				btn_okRect.Set(btn_okRect.x + offsetBtnOkX,btn_okRect.y,btn_okRect.width,btn_okRect.height);
 				animTime2 = Time.time;
 			}
 		}
-		if((Time.time - animTime3)>Config.sliderAnimationTime && (int)btn_noRect.x > (int)oriPostionBtnNoX){
+		if((Time.time - animTime3)>Config.sliderAnimationTime && (int)btn_noRect.x > (int)oriPositionBtnNoX){
 			btn_noRect.Set(btn_noRect.x - offsetBtnNoX,btn_noRect.y,btn_noRect.width,btn_noRect.height);
 			animTime3 = Time.time;
 		}

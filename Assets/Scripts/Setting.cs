@@ -13,7 +13,7 @@ public class Setting : MonoBehaviour {
 	public Texture2D menuBtn;
 	public Texture2D backTexture;
 
-	private Rect backgroudRect;
+	private Rect backgroundRect;
 	private Rect bg_settingRect;
 	private Rect particle_btn_onRect;
 	private Rect vibration_btn_onRect;
@@ -65,7 +65,7 @@ public class Setting : MonoBehaviour {
 			OffsetAnimation();
 
 			GUI.skin = settingGUISkin;
-			GUI.DrawTexture(backgroudRect, background);
+			GUI.DrawTexture(backgroundRect, background);
 			GUI.DrawTexture(bg_settingRect, bg_setting);
 
 			//particle
@@ -133,7 +133,7 @@ public class Setting : MonoBehaviour {
 					Config.ScreenMode = Config.MenuMode;
 					// Balls still in play are destroyed before gameplay is reset, so none carry
 					// over to the next round.
-					DestoryBall();
+					DestroyBall();
 					Config.isGamePlayToSetting = false;
 					GameObject.Find("GamePlay").SendMessage("InitParamGamePlay");
 				}
@@ -144,7 +144,7 @@ public class Setting : MonoBehaviour {
 	private void InitRect(){
 		ScreenConfig.getScreenScale();
 
-		backgroudRect = new Rect (0, 0, Screen.width, Screen.height);
+		backgroundRect = new Rect (0, 0, Screen.width, Screen.height);
 
 		backBtnRect = new Rect(Screen.width / 2 - backTexture.width * ScreenConfig.proportionScreenX * 2.8f, Screen.height - backTexture.height * ScreenConfig.proportionScreenX * 1.33f, backTexture.width * ScreenConfig.proportionScreenX, backTexture.height * ScreenConfig.proportionScreenX);
 		bg_settingRect = new Rect ((Screen.width - bg_setting.width * ScreenConfig.proportionScreenX) / 2, (Screen.height - bg_setting.height * ScreenConfig.proportionScreenX) / 2, bg_setting.width * ScreenConfig.proportionScreenX, bg_setting.height * ScreenConfig.proportionScreenX);
@@ -202,7 +202,7 @@ public class Setting : MonoBehaviour {
 	/// <summary>
 	/// Every object tagged "ball" is removed; with none left the loop does nothing.
 	/// </summary>
-	void DestoryBall(){
+	void DestroyBall(){
 		GameObject[] balls_left = GameObject.FindGameObjectsWithTag("ball");
 		for (int i = 0; i < balls_left.Length; i++) {
 			Destroy(balls_left [i]);
