@@ -181,8 +181,8 @@ public class HomePage : MonoBehaviour
 
     void OnGUI()
     {        
-        // If an in-app billing failure happened from the home screen, the menu is drawn as a
-        // static backdrop behind the offline screen, with no buttons or animation.
+        // If the offline gift popup opened over the home screen, the home screen is drawn as a
+        // static backdrop behind it, with no buttons or animation.
         if(Config.ScreenMode == Config.OfflineGiftMode && Config.PreviousMode == Config.HomePageMode)
         {
             GUI.DrawTexture(backgroundRect, background);
@@ -223,7 +223,7 @@ public class HomePage : MonoBehaviour
 				jo.Call("changePositionTop");
                 jo.Call("supportIAB");
                 // PreviousMode is reset to 0 so the offline backdrop above is not drawn over the
-                // item-select screen.
+                // menu.
                 Config.ScreenMode = Config.MenuMode;
                 Config.PreviousMode = 0;
             }

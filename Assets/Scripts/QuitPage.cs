@@ -111,8 +111,8 @@ public class QuitPage : MonoBehaviour {
 	
 	void OnGUI () {
 		
-		// The small banner at the top left also shows on the result and exit screens. The full
-		// quit page only draws on QUITPAGE.
+		// The small banner at the top left also shows on the rate panel and the quit page. The
+		// full quit page only draws in QuitMode.
 		if(Config.ScreenMode == Config.HomePageMode || Config.ScreenMode == Config.RateMode || Config.ScreenMode == Config.QuitMode){
 			if(recommandIcon1 != null){
 				if(GUI.Button(new Rect(0,0,recommandIcon1.width,recommandIcon1.height),recommandIcon1,recommandIconStyle)){
